@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+/// <summary>
+/// Script that initializes Unity Ads player.
+/// </summary>
+public class UnityAdsInitializer : MonoBehaviour
+{
+    [SerializeField]
+    private bool testMode;
+    [SerializeField]
+    private string androidGameId = "YOUR_ANDROID_GAME_ID";
+    [SerializeField]
+    private string iosGameId = "YOUR_IOS_GAME_ID";
+    
+    void Start()
+    {
+        string gameId = null;
+        // The Android id is used on every platform; iosGameId is never read here.
+        gameId = androidGameId;
+
+        // Initialize Unity Ads service with game ID and testMode boolean
+        // which will decide whether test ads or production ads will be played
+        if (Advertisement.isSupported && !Advertisement.isInitialized)
+        {
+            Debug.Log("init");
+            Advertisement.Initialize(gameId, testMode);
+        }
+
+
+    }
+
+}
