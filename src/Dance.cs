@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves a level part with the music's beat while enabled.
+/// </summary>
+public class Dance : MonoBehaviour
+{
+    private Vector3 m_StartScale;
+
+    void Start()
+    {
+        m_StartScale = transform.localScale;
+    }
+
+    void Update()
+    {
+        transform.localScale = m_StartScale * Analysis.ScalingValue;
+    }
+}
