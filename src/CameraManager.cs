@@ -193,18 +193,19 @@ public class CameraManager
 			}
 		}
 		
-		// Stops one short of the end because each pass compares entry n with n+1; a ratio above 2
-		// matches nothing and keeps the previous framing.
+		// Stops one short of the end because each pass compares entry n with n+1. The last entry's
+		// MinRatio is a lower bound: a wider screen is framed as that entry.
+		float ratio = Mathf.Min (AspectRatio, m_Camera[m_Camera.Length-1].MinRatio);
 		for (int n=0; n<m_Camera.Length-1; n++)
 		{
-			if (AspectRatio >= m_Camera[n].MinRatio && AspectRatio <= m_Camera[n+1].MinRatio)
+			if (ratio >= m_Camera[n].MinRatio && ratio <= m_Camera[n+1].MinRatio)
 			{
 				RatioIndex = n;
 				// Relative distance to each bound, taken against the mean of the two values. For
 				// 1.5 between 1.43 and 1.6: percentA = 0.07/1.465 ≈ 0.048, percentB = 0.1/1.55 ≈
 				// 0.065.
-				float percentA = Mathf.Abs (AspectRatio - m_Camera[n].MinRatio) / ((AspectRatio + m_Camera[n].MinRatio)/2);
-				float percentB = Mathf.Abs (AspectRatio - m_Camera[n+1].MinRatio) / ((AspectRatio + m_Camera[n+1].MinRatio)/2);
+				float percentA = Mathf.Abs (ratio - m_Camera[n].MinRatio) / ((ratio + m_Camera[n].MinRatio)/2);
+				float percentB = Mathf.Abs (ratio - m_Camera[n+1].MinRatio) / ((ratio + m_Camera[n+1].MinRatio)/2);
 				
 				// When closer to the upper entry, the blend weight is 1 - percentB, so it leans
 				// toward entry n+1.
@@ -269,6 +270,12 @@ public class CameraManager
 	
 	public void Update ()
 	{ 
+		// Re-frames when the screen's size changes, so turning the device keeps being checked.
+		if (Camera.main.pixelWidth != m_CurrentWidth || Camera.main.pixelHeight != m_CurrentHeight)
+		{
+			CheckRatio ();
+		}
+		
 		//Check for upper point
 		if (GameManager.CurrentGameState == GameManager.GameState.MainGame)
 		{

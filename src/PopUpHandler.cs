@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Wraps native dialogs; only the rate popup is actually started in this class.
+/// Wraps native dialogs: rate, pro, exit and message dialogs, and a preloader.
 /// </summary>
 public class PopUpHandler : MNFeaturePreview {
 	
@@ -22,25 +22,25 @@ public class PopUpHandler : MNFeaturePreview {
 		popup.Start();
 	}
     
-    /// <summary>
-    /// The dialog is built and subscribed but Start is not called here.
-    /// </summary>
     public void SetupProDialogue(string title, string message)
     {
         MobileNativeDialog dialog = new MobileNativeDialog(title, message);
         dialog.OnComplete += OnProDialogClose;
+        dialog.Start();
     }
 
     public void SetupExitDialogue(string title, string message)
     {
         MobileNativeDialog dialog = new MobileNativeDialog(title, message);
         dialog.OnComplete += OnExitDialogClose;
+        dialog.Start();
     }
 
 	public void SetupMessage(string title, string message)
 	{
 		MobileNativeMessage msg =  new MobileNativeMessage(title, message);
 		msg.OnComplete += OnMessageClose;
+		msg.Start();
 	}
 
 	public void SetupPreloader(string title, string message)

@@ -556,9 +556,8 @@ public class TransitionManager
 
         if (m_CheckpointTimer == 1.0f)
         {
-            // Jumps straight from 1 to 2, so the 1-to-2 hold at line 515 never runs. The next
-            // block fires on this same frame.
-            m_CheckpointTimer = 2.0f;
+            // Steps just past 1, so the hold from 1 to 2 below runs.
+            m_CheckpointTimer = 1.01f;
         }
 
         if (m_CheckpointTimer > 1.0f && m_CheckpointTimer < 2.0f)
@@ -636,7 +635,7 @@ public class TransitionManager
                 
                 if (NewBestBombs)
                 {
-                    HUDManager.Instance.Bombs.transform.localScale = Vector3.Lerp(Vector3.one, new Vector3(1.3f, 1.3f, 1.0f), m_CheckpointTimer - 2.0f);
+                    HUDManager.Instance.Bombs.transform.localScale = Vector3.Lerp(Vector3.one, new Vector3(1.4f, 1.4f, 1.0f), m_CheckpointTimer - 2.0f);
                 }
             }
         }
@@ -667,10 +666,7 @@ public class TransitionManager
                 BonusParticles.transform.position = HUDManager.Instance.Bombs.transform.position;
                 BonusParticles.Play();
 
-                // The bombs-only case jumps to 3.01 while the others jump to 3.1. The clone fade
-                // at line 643 subtracts 3.1, so here the clone shrink starts just past its lerp
-                // range and holds at full size for about 0.09 seconds.
-                m_CheckpointTimer = 3.01f;
+                m_CheckpointTimer = 3.1f;
 
                 if (HUDManager.Instance.ExtraLives > 0)
                 {
@@ -706,8 +702,6 @@ public class TransitionManager
 
             if (NewBestBombs)
             {
-                // Bombs shrink back from 1.4, while line 587 grew them only to 1.3, so the bombs
-                // text snaps from 1.3 to 1.4 at the start of this phase.
                 HUDManager.Instance.Bombs.transform.localScale = Vector3.Lerp(new Vector3(1.4f, 1.4f, 1.0f), Vector3.one, m_CheckpointTimer - 3.0f);
             }
         }

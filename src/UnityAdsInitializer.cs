@@ -15,8 +15,8 @@ public class UnityAdsInitializer : MonoBehaviour
     void Start()
     {
         string gameId = null;
-        // The Android id is used on every platform; iosGameId is never read here.
-        gameId = androidGameId;
+        // An iPhone takes the iOS id, every other platform the Android id.
+        gameId = Application.platform == RuntimePlatform.IPhonePlayer ? iosGameId : androidGameId;
 
         // Initialize Unity Ads service with game ID and testMode boolean
         // which will decide whether test ads or production ads will be played

@@ -1,0 +1,45 @@
+using UnityEngine;
+using Xunit;
+
+public class FaultTests
+{
+    [Fact]
+    public void ExitDialogAnsweredYesQuitsTheGame()
+    {
+        TestGame.Start();
+        PopUpHandler popups = new GameObject("PopUps").AddComponent<PopUpHandler>();
+
+        popups.SetupExitDialogue("Exit", "Leave the game?");
+        MNPopup.Answer(MNDialogResult.YES);
+
+        Assert.True(Host.QuitRequested);
+    }
+
+    [Fact]
+    public void ScreenWiderThanTheTableGetsTheWidestView()
+    {
+        TestGame.Start();
+
+        Host.Screen(2340, 1080);
+        Host.Frame();
+
+        Assert.Equal(17f, Camera.main.fieldOfView);
+    }
+
+    [Fact]
+    public void PortraitPausesTheMenuAndLandscapeBringsItBack()
+    {
+        TestGame.Start();
+        GameObject menu = GameObject.Find("/CONSTANTS/MENU");
+
+        Host.Screen(1080, 1920);
+        Host.Frame();
+        Assert.Equal(GameManager.GameState.GlobalPause, GameManager.CurrentGameState);
+        Assert.False(menu.activeSelf);
+
+        Host.Screen(1920, 1080);
+        Host.Frame();
+        Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
+        Assert.True(menu.activeSelf);
+    }
+}
