@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StageMapTests
+{
+    static void StartWithBest(int best)
+    {
+        TestGame.Start();
+        PlayerPrefs.SetInt("HIGHSCORE", best);
+        TestGame.Restart();
+    }
+
+    [Fact]
+    public void ChoosingAReachedStageSelectsItsCheckpoint()
+    {
+        StartWithBest(60);
+        Host.Tap("SIGN");
+        Host.Wait(1);
+        Assert.Equal(1, Account.Instance.HasSeenStageMap());
+
+        Host.Tap("/CONSTANTS/CHECKPOINTS/Stage3/Cover");
+        Host.Wait(1);
+        Assert.Equal(GameManager.GameState.Checkpoints, GameManager.CurrentGameState);
+
+        Host.Tap("/CONSTANTS/CHECKPOINTS/Stage2/Cover");
+        Host.Wait(1);
+        Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
+        Assert.Equal(2, MenuManager.Instance.SelectedCheckpoint);
+        Assert.Equal("50", TestGame.Text("/CONSTANTS/MENU/MAIN_SIGN/SIGN"));
+    }
+
+    [Fact]
+    public void FreeThrowsLevelStartsOnlyWhenReached()
+    {
+        StartWithBest(30);
+        Host.Tap("ChangeMode");
+        Host.Wait(1);
+        Host.Tap("PLAY");
+        Host.Wait(1);
+
+        Host.Tap("/CONSTANTS/CHECKPOINTS/Levels/Level_7_0");
+        Host.Wait(1);
+        Assert.Contains("Discover in main mode!", TestGame.Show());
+        Assert.Equal(GameManager.GameState.Checkpoints, GameManager.CurrentGameState);
+
+        Host.Tap("/CONSTANTS/CHECKPOINTS/Levels/Level_1_2");
+        Host.Wait(1);
+        Assert.Equal(GameManager.GameState.MainGame, GameManager.CurrentGameState);
+        Assert.Equal(1, TigerManager.Instance.CurrentWorld);
+        Assert.Equal(2, TigerManager.Instance.CurrentLevel);
+    }
+
+    [Fact]
+    public void ShuffleKeepsEachStagesWorlds()
+    {
+        StartWithBest(500);
+        Host.Tap("SHUFFLE");
+        Host.Wait(0.5f);
+
+        StageManager.StageData[] stages = StageManager.Instance.Stage;
+        for (int i = 0; i < stages.Length; i++)
+        {
+            int first = i < 4 ? i * 5 : 0;
+            Assert.True(stages[i].Shuffled);
+            Assert.Equal(Enumerable.Range(first, stages[i].Worlds.Length), stages[i].Worlds.OrderBy(w => w));
+        }
+        Assert.Contains(stages, s => !s.Worlds.SequenceEqual(s.Worlds.OrderBy(w => w)));
+    }
+}
