@@ -156,8 +156,7 @@ public class TigerManager
 
             if (stages[CurrentStage].ExtraShuffled)
             {
-                int worlds = Mathf.Clamp((stages[CurrentStage].FinishScore - stages[CurrentStage].StartScore) / 5, 1, stages[CurrentStage].Worlds.Length);
-                CurrentWorld = stages[CurrentStage].Worlds[Random.Range(0, worlds)];
+                CurrentWorld = stages[CurrentStage].Worlds[Random.Range(0, stages[CurrentStage].Worlds.Length)];
             }
             else
             {

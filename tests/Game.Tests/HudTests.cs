@@ -1,0 +1,75 @@
+using UnityEngine;
+using Xunit;
+
+public class HudTests
+{
+    const string Lives = "/CONSTANTS/HUD/MAIN_HUD/LIVES";
+
+    static void Play()
+    {
+        Host.Tap("PLAY");
+        Host.Wait(1.0f);
+    }
+
+    static void Throw(string contact, float after)
+    {
+        Host.Tap("Ball");
+        Host.Wait(0.3f);
+        Host.Touch(TigerManager.Instance.Ball, contact);
+        Host.Wait(after);
+    }
+
+    [Fact]
+    public void AGoalEarnsACoinThatReachesTheAccountWhenTheRunEnds()
+    {
+        TestGame.Start();
+        Play();
+        Throw("Goal", 4.0f);
+        Assert.Equal("1", TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
+        Assert.Equal(1, HUDManager.Instance.CoinsNum);
+
+        Throw("Floor", 7.0f);
+        Assert.Equal(1, Account.Instance.Money);
+    }
+
+    [Fact]
+    public void AnExtraLifeFromTheHudShopJoinsAtTheNextCheckpoint()
+    {
+        TestGame.Start();
+        // Stage 1 reached before with more lives, so no new best hides the extra life.
+        Account.Instance.SetStageBest(1, 5, 0);
+        Account.Instance.Money = 100;
+        Play();
+        Throw("Goal", 4.0f);
+
+        Host.Tap("/CONSTANTS/HUD/MAIN_HUD/HUD_SHOP");
+        Host.Wait(1.0f);
+        Assert.Equal(MenuManager.OpenMenu.Shop, MenuManager.Instance.CurrentMenu);
+        Host.Tap("ExtraLife");
+        Host.Tap("BACKBUTTON");
+        Host.Wait(1.0f);
+        Assert.Equal(GameManager.GameState.MainGame, GameManager.CurrentGameState);
+        Assert.False(TigerManager.Instance.Paused);
+        Assert.Equal("1", TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
+        Assert.Equal("1", TestGame.Text(Lives));
+
+        while (TigerManager.Instance.CurrentStage == 0)
+        {
+            Throw("Goal", 4.0f);
+        }
+        Host.Wait(4.0f);
+        Assert.Equal("2", TestGame.Text(Lives));
+        Assert.Equal(0, HUDManager.Instance.ExtraLives);
+    }
+
+    [Fact]
+    public void TheRewardedAdAddsALife()
+    {
+        TestGame.Start();
+        Play();
+        Host.Tap("/CONSTANTS/HUD/MAIN_HUD/HUD_AD");
+
+        Assert.Equal(2, HUDManager.Instance.LivesNum);
+        Assert.Equal("2", TestGame.Text(Lives));
+    }
+}

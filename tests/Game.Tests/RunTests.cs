@@ -1,0 +1,97 @@
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+    static void Play()
+    {
+        Host.Tap("PLAY");
+        Host.Wait(1.0f);
+    }
+
+    static void Throw(string contact, float after)
+    {
+        Host.Tap("Ball");
+        Host.Wait(0.3f);
+        Host.Touch(TigerManager.Instance.Ball, contact);
+        Host.Wait(after);
+    }
+
+    [Fact]
+    public void AGoalFromPlayLandsTheNextLevel()
+    {
+        TestGame.Start();
+        Play();
+        Throw("Goal", 3.0f);
+
+        Assert.Equal("1", TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
+        Assert.Equal(1, TigerManager.Instance.CurrentLevel);
+        Assert.Equal(1, TigerManager.Instance.ShotsThrown);
+        Assert.Equal(TransitionManager.State.Idle, TransitionManager.Instance.CurrentState);
+        Assert.False(RubberScript.Launched);
+    }
+
+    [Fact]
+    public void FiveGoalsBringTheStagesSecondWorld()
+    {
+        TestGame.Start();
+        Play();
+        for (int i = 0; i < 5; i++)
+        {
+            Throw("Goal", 4.0f);
+        }
+
+        Assert.Equal(StageManager.Instance.Stage[0].Worlds[1], TigerManager.Instance.CurrentWorld);
+        Assert.Equal(0, TigerManager.Instance.CurrentLevel);
+        Assert.Equal(5, Account.Instance.GetSpots());
+    }
+
+    [Fact]
+    public void LosingTheLastLifeEndsTheRunWithTheBestSaved()
+    {
+        TestGame.Start();
+        Play();
+        Throw("Goal", 4.0f);
+        Throw("Floor", 7.0f);
+
+        Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
+        Assert.Equal("NEW!", TestGame.Text("/CONSTANTS/MENU/MAIN_HEADLINE/NEW_BEST"));
+
+        TestGame.Restart();
+        Assert.Equal("Best : 1", TestGame.Text("/CONSTANTS/MENU/MAIN_HEADLINE/HEADLINE"));
+    }
+
+    [Fact]
+    public void EscapePausesAndPlayResumesTheSameRun()
+    {
+        TestGame.Start();
+        Play();
+        Throw("Goal", 4.0f);
+        Host.Key(KeyCode.Escape);
+        Host.Wait(1.0f);
+        Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
+        Assert.True(TigerManager.Instance.Paused);
+
+        Play();
+        Assert.Equal(GameManager.GameState.MainGame, GameManager.CurrentGameState);
+        Assert.False(TigerManager.Instance.Paused);
+        Assert.Equal("1", TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
+        Assert.Equal(1, TigerManager.Instance.CurrentLevel);
+    }
+
+    [Fact]
+    public void TheCameraFollowsAHighThrowUpAndBackDown()
+    {
+        TestGame.Start();
+        Play();
+        Vector3 start = Camera.main.transform.position;
+
+        // The camera pulls back first, then rises.
+        Host.Tap("Ball");
+        Host.Wait(0.8f);
+        Assert.True(Camera.main.transform.position.z < start.z - 5.0f);
+
+        Host.Wait(3.0f);
+        Assert.Equal(start, Camera.main.transform.position);
+    }
+}
