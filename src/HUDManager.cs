@@ -159,17 +159,7 @@ public class HUDManager
             m_AdButton.SetActive(!freeThrows);
         }
 
-        if (m_LerpTimer < 1.0f)
-        {
-            m_LerpTimer = Mathf.Min(1.0f, m_LerpTimer + Time.deltaTime * 2.0f);
-            m_MainHud.transform.position = Vector3.Lerp(m_HudOutPos, m_HudPos, m_LerpTimer);
-        }
-
-        if (m_LerpTimer == 1.0f)
-        {
-            m_LerpTimer = 0.0f;
-            CurrentState = State.Idle;
-        }
+        MoveHud(m_HudOutPos, m_HudPos);
     }
 
     private void RemoveHud()
@@ -179,10 +169,18 @@ public class HUDManager
             FtLeaderboard.SetActive(false);
         }
 
+        MoveHud(m_HudPos, m_HudOutPos);
+    }
+
+    /// <summary>
+    /// Slides the HUD over half a second, then goes back to Idle.
+    /// </summary>
+    private void MoveHud(Vector3 from, Vector3 to)
+    {
         if (m_LerpTimer < 1.0f)
         {
             m_LerpTimer = Mathf.Min(1.0f, m_LerpTimer + Time.deltaTime * 2.0f);
-            m_MainHud.transform.position = Vector3.Lerp(m_HudPos, m_HudOutPos, m_LerpTimer);
+            m_MainHud.transform.position = Vector3.Lerp(from, to, m_LerpTimer);
         }
 
         if (m_LerpTimer == 1.0f)

@@ -10,14 +10,9 @@ public class AccountTests
     public void StatsShowTheRunsBestScoreMissesAndCombo()
     {
         TestGame.Start();
-        Host.Tap("PLAY");
-        Host.Wait(2.0f);
-        Host.Tap("Ball");
-        Host.Touch(TigerManager.Instance.Ball, "Goal");
-        Host.Wait(3.0f);
-        Host.Tap("Ball");
-        Host.Touch(TigerManager.Instance.Ball, "Floor");
-        Host.Wait(10.0f);
+        TestGame.Play();
+        TestGame.Throw("Goal", 4.0f);
+        TestGame.Throw("Floor", 7.0f);
 
         Host.Tap("OptionsButton");
         Host.Wait(0.5f);

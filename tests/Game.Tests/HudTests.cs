@@ -5,30 +5,16 @@ public class HudTests
 {
     const string Lives = "/CONSTANTS/HUD/MAIN_HUD/LIVES";
 
-    static void Play()
-    {
-        Host.Tap("PLAY");
-        Host.Wait(1.0f);
-    }
-
-    static void Throw(string contact, float after)
-    {
-        Host.Tap("Ball");
-        Host.Wait(0.3f);
-        Host.Touch(TigerManager.Instance.Ball, contact);
-        Host.Wait(after);
-    }
-
     [Fact]
     public void AGoalEarnsACoinThatReachesTheAccountWhenTheRunEnds()
     {
         TestGame.Start();
-        Play();
-        Throw("Goal", 4.0f);
+        TestGame.Play();
+        TestGame.Throw("Goal", 4.0f);
         Assert.Equal("1", TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
         Assert.Equal(1, HUDManager.Instance.CoinsNum);
 
-        Throw("Floor", 7.0f);
+        TestGame.Throw("Floor", 7.0f);
         Assert.Equal(1, Account.Instance.Money);
     }
 
@@ -39,8 +25,8 @@ public class HudTests
         // Stage 1 reached before with more lives, so no new best hides the extra life.
         Account.Instance.SetStageBest(1, 5, 0);
         Account.Instance.Money = 100;
-        Play();
-        Throw("Goal", 4.0f);
+        TestGame.Play();
+        TestGame.Throw("Goal", 4.0f);
 
         Host.Tap("/CONSTANTS/HUD/MAIN_HUD/HUD_SHOP");
         Host.Wait(1.0f);
@@ -55,7 +41,7 @@ public class HudTests
 
         while (TigerManager.Instance.CurrentStage == 0)
         {
-            Throw("Goal", 4.0f);
+            TestGame.Throw("Goal", 4.0f);
         }
         Host.Wait(4.0f);
         Assert.Equal("2", TestGame.Text(Lives));
@@ -66,7 +52,7 @@ public class HudTests
     public void TheRewardedAdAddsALife()
     {
         TestGame.Start();
-        Play();
+        TestGame.Play();
         Host.Tap("/CONSTANTS/HUD/MAIN_HUD/HUD_AD");
 
         Assert.Equal(2, HUDManager.Instance.LivesNum);

@@ -24,11 +24,8 @@ public class MenuTests
     public void RestartFromThePauseMenuStartsANewRun()
     {
         TestGame.Start();
-        Host.Tap("PLAY");
-        Host.Wait(1.0f);
-        Host.Tap("Ball");
-        Host.Touch(TigerManager.Instance.Ball, "Goal");
-        Host.Wait(4.0f);
+        TestGame.Play();
+        TestGame.Throw("Goal", 4.0f);
         Host.Key(KeyCode.Escape);
         Host.Wait(1.0f);
         Assert.True(TigerManager.Instance.Paused);

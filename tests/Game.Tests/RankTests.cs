@@ -55,11 +55,8 @@ public class RankTests
         Assert.True(GooglePlayManager.Instance.LoggedIn);
         Assert.Equal("SIGN OUT", TestGame.Text(PLAY_ICON + "/PlayText"));
 
-        Host.Tap("PLAY");
-        Host.Wait(1.0f);
-        Host.Tap("Ball");
-        Host.Touch(TigerManager.Instance.Ball, "Goal");
-        Host.Wait(4.0f);
+        TestGame.Play();
+        TestGame.Throw("Goal", 4.0f);
         Host.Key(KeyCode.Escape);
         Host.Wait(1.0f);
         Assert.Equal(1, PlayGamesPlatform.Instance.Steps["ACHIEVEMENT_SHOT_DISCIPLE_ID"]);

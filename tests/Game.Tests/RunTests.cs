@@ -3,26 +3,12 @@ using Xunit;
 
 public class RunTests
 {
-    static void Play()
-    {
-        Host.Tap("PLAY");
-        Host.Wait(1.0f);
-    }
-
-    static void Throw(string contact, float after)
-    {
-        Host.Tap("Ball");
-        Host.Wait(0.3f);
-        Host.Touch(TigerManager.Instance.Ball, contact);
-        Host.Wait(after);
-    }
-
     [Fact]
     public void AGoalFromPlayLandsTheNextLevel()
     {
         TestGame.Start();
-        Play();
-        Throw("Goal", 3.0f);
+        TestGame.Play();
+        TestGame.Throw("Goal", 3.0f);
 
         Assert.Equal("1", TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
         Assert.Equal(1, TigerManager.Instance.CurrentLevel);
@@ -35,10 +21,10 @@ public class RunTests
     public void FiveGoalsBringTheStagesSecondWorld()
     {
         TestGame.Start();
-        Play();
+        TestGame.Play();
         for (int i = 0; i < 5; i++)
         {
-            Throw("Goal", 4.0f);
+            TestGame.Throw("Goal", 4.0f);
         }
 
         Assert.Equal(StageManager.Instance.Stage[0].Worlds[1], TigerManager.Instance.CurrentWorld);
@@ -50,9 +36,9 @@ public class RunTests
     public void LosingTheLastLifeEndsTheRunWithTheBestSaved()
     {
         TestGame.Start();
-        Play();
-        Throw("Goal", 4.0f);
-        Throw("Floor", 7.0f);
+        TestGame.Play();
+        TestGame.Throw("Goal", 4.0f);
+        TestGame.Throw("Floor", 7.0f);
 
         Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
         Assert.Equal("NEW!", TestGame.Text("/CONSTANTS/MENU/MAIN_HEADLINE/NEW_BEST"));
@@ -65,14 +51,14 @@ public class RunTests
     public void EscapePausesAndPlayResumesTheSameRun()
     {
         TestGame.Start();
-        Play();
-        Throw("Goal", 4.0f);
+        TestGame.Play();
+        TestGame.Throw("Goal", 4.0f);
         Host.Key(KeyCode.Escape);
         Host.Wait(1.0f);
         Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
         Assert.True(TigerManager.Instance.Paused);
 
-        Play();
+        TestGame.Play();
         Assert.Equal(GameManager.GameState.MainGame, GameManager.CurrentGameState);
         Assert.False(TigerManager.Instance.Paused);
         Assert.Equal("1", TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
@@ -83,7 +69,7 @@ public class RunTests
     public void TheCameraFollowsAHighThrowUpAndBackDown()
     {
         TestGame.Start();
-        Play();
+        TestGame.Play();
         Vector3 start = Camera.main.transform.position;
 
         // The camera pulls back first, then rises.

@@ -62,6 +62,26 @@ public static class TestGame
         Host.Wait(1.5f);
     }
 
+    /// <summary>
+    /// PLAY from the menu, until the run's first level is in place.
+    /// </summary>
+    public static void Play()
+    {
+        Host.Tap("PLAY");
+        Host.Wait(1.0f);
+    }
+
+    /// <summary>
+    /// A throw that meets the object named by contact, then that many seconds.
+    /// </summary>
+    public static void Throw(string contact, float after)
+    {
+        Host.Tap("Ball");
+        Host.Wait(0.3f);
+        Host.Touch(TigerManager.Instance.Ball, contact);
+        Host.Wait(after);
+    }
+
     public static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
