@@ -50,7 +50,8 @@ public class Account
     public bool ProUser;
     public int Luck;
 
-    // Time.time of the last SetTimePlayed (or Init); the seconds since then are not stored yet.
+    // Time.realtimeSinceStartup at the last SetTimePlayed (or Init); the seconds since then are not
+    // stored yet.
     private float m_ClockStart;
 
     public static Account Instance
@@ -71,7 +72,7 @@ public class Account
         Money = PlayerPrefs.GetInt(MONEY);
         ProUser = PlayerPrefs.GetInt(PRO_USER) == 1;
         Luck = PlayerPrefs.GetInt(LUCK);
-        m_ClockStart = Time.time;
+        m_ClockStart = Time.realtimeSinceStartup;
     }
 
     public void Save()
@@ -92,9 +93,14 @@ public class Account
         PlayerPrefs.SetInt(TOTAL_MONEY, TotalMoney() + value);
     }
 
+    /// <summary>
+    /// Takes from the purse, saves it and shows it on the coin counter.
+    /// </summary>
     public void RemoveMoney(int value)
     {
         Money -= value;
+        Save();
+        ShopManager.Instance.RefreshMoney();
     }
 
     public int TotalMoney()
@@ -226,7 +232,7 @@ public class Account
     /// </summary>
     public void SetTimePlayed()
     {
-        int seconds = (int)(Time.time - m_ClockStart);
+        int seconds = (int)(Time.realtimeSinceStartup - m_ClockStart);
         m_ClockStart += seconds;
         PlayerPrefs.SetInt(TIME_PLAYED, PlayerPrefs.GetInt(TIME_PLAYED) + seconds);
     }
@@ -236,7 +242,7 @@ public class Account
     /// </summary>
     public string GetTimePlayed()
     {
-        int seconds = PlayerPrefs.GetInt(TIME_PLAYED) + (int)(Time.time - m_ClockStart);
+        int seconds = PlayerPrefs.GetInt(TIME_PLAYED) + (int)(Time.realtimeSinceStartup - m_ClockStart);
         return (seconds / 3600) + "h " + (seconds / 60 % 60).ToString("00") + "m " + (seconds % 60).ToString("00") + "s";
     }
 
@@ -287,42 +293,153 @@ public class Account
         return thunders;
     }
 
-    public void SetLoggedIn(int value) { PlayerPrefs.SetInt(LOGGED_IN, value); }
-    public int HasLoggedIn() { return PlayerPrefs.GetInt(LOGGED_IN); }
-    public void SetReviewTrue() { PlayerPrefs.SetInt(REVIEWED, 1); }
-    public int HasReviewed() { return PlayerPrefs.GetInt(REVIEWED); }
-    public void SetStageMapViewed() { PlayerPrefs.SetInt(SEEN_STAGE_MAP, 1); }
-    public int HasSeenStageMap() { return PlayerPrefs.GetInt(SEEN_STAGE_MAP); }
-    public void SetStageArrowViewed() { PlayerPrefs.SetInt(SEEN_STAGE_ARROW, 1); }
-    public int HasSeenStageArrow() { return PlayerPrefs.GetInt(SEEN_STAGE_ARROW); }
-    public void SetSwitchedMode() { PlayerPrefs.SetInt(SWITCHED_MODE, 1); }
-    public int HasSwitchedMode() { return PlayerPrefs.GetInt(SWITCHED_MODE); }
-    public void SetStatsViewed() { PlayerPrefs.SetInt(SEEN_STATS, 1); }
-    public int HasSeenStats() { return PlayerPrefs.GetInt(SEEN_STATS); }
-    public void SetShuffleViewed() { PlayerPrefs.SetInt(SEEN_SHUFFLE, 1); }
-    public int HasSeenShuffle() { return PlayerPrefs.GetInt(SEEN_SHUFFLE); }
-    public void SetExtraViewed() { PlayerPrefs.SetInt(SEEN_EXTRA, 1); }
-    public int HasSeenExtra() { return PlayerPrefs.GetInt(SEEN_EXTRA); }
-    public void SetBallsViewed() { PlayerPrefs.SetInt(SEEN_BALLS, 1); }
-    public int HasSeenBalls() { return PlayerPrefs.GetInt(SEEN_BALLS); }
-    public void SetShufflePref(int pref) { PlayerPrefs.SetInt(SHUFFLE_PREF, pref); }
-    public int GetShufflePref() { return PlayerPrefs.GetInt(SHUFFLE_PREF); }
-    public void SetSoundOff(int off) { PlayerPrefs.SetInt(SOUND_OFF, off); }
-    public int SoundOff() { return PlayerPrefs.GetInt(SOUND_OFF); }
-    public void SetMusicOff(int off) { PlayerPrefs.SetInt(MUSIC_OFF, off); }
-    public int MusicOff() { return PlayerPrefs.GetInt(MUSIC_OFF); }
-    public void SetAdTargetTime(int time) { PlayerPrefs.SetInt(AD_TARGET_TIME, time); }
-    public int GetAdTargetTime() { return PlayerPrefs.GetInt(AD_TARGET_TIME); }
-    public void SetChosenBall(string name) { PlayerPrefs.SetString(CHOSEN_BALL, name); }
-    public string GetChosenBall() { return PlayerPrefs.GetString(CHOSEN_BALL, "Tiger"); }
+    public void SetLoggedIn(int value)
+    {
+        PlayerPrefs.SetInt(LOGGED_IN, value);
+    }
+
+    public int HasLoggedIn()
+    {
+        return PlayerPrefs.GetInt(LOGGED_IN);
+    }
+
+    public void SetReviewTrue()
+    {
+        PlayerPrefs.SetInt(REVIEWED, 1);
+    }
+
+    public int HasReviewed()
+    {
+        return PlayerPrefs.GetInt(REVIEWED);
+    }
+
+    public void SetStageMapViewed()
+    {
+        PlayerPrefs.SetInt(SEEN_STAGE_MAP, 1);
+    }
+
+    public int HasSeenStageMap()
+    {
+        return PlayerPrefs.GetInt(SEEN_STAGE_MAP);
+    }
+
+    public void SetStageArrowViewed()
+    {
+        PlayerPrefs.SetInt(SEEN_STAGE_ARROW, 1);
+    }
+
+    public int HasSeenStageArrow()
+    {
+        return PlayerPrefs.GetInt(SEEN_STAGE_ARROW);
+    }
+
+    public void SetSwitchedMode()
+    {
+        PlayerPrefs.SetInt(SWITCHED_MODE, 1);
+    }
+
+    public int HasSwitchedMode()
+    {
+        return PlayerPrefs.GetInt(SWITCHED_MODE);
+    }
+
+    public void SetStatsViewed()
+    {
+        PlayerPrefs.SetInt(SEEN_STATS, 1);
+    }
+
+    public int HasSeenStats()
+    {
+        return PlayerPrefs.GetInt(SEEN_STATS);
+    }
+
+    public void SetShuffleViewed()
+    {
+        PlayerPrefs.SetInt(SEEN_SHUFFLE, 1);
+    }
+
+    public int HasSeenShuffle()
+    {
+        return PlayerPrefs.GetInt(SEEN_SHUFFLE);
+    }
+
+    public void SetExtraViewed()
+    {
+        PlayerPrefs.SetInt(SEEN_EXTRA, 1);
+    }
+
+    public int HasSeenExtra()
+    {
+        return PlayerPrefs.GetInt(SEEN_EXTRA);
+    }
+
+    public void SetBallsViewed()
+    {
+        PlayerPrefs.SetInt(SEEN_BALLS, 1);
+    }
+
+    public int HasSeenBalls()
+    {
+        return PlayerPrefs.GetInt(SEEN_BALLS);
+    }
+
+    public void SetShufflePref(int pref)
+    {
+        PlayerPrefs.SetInt(SHUFFLE_PREF, pref);
+    }
+
+    public int GetShufflePref()
+    {
+        return PlayerPrefs.GetInt(SHUFFLE_PREF);
+    }
+
+    public void SetSoundOff(int off)
+    {
+        PlayerPrefs.SetInt(SOUND_OFF, off);
+    }
+
+    public int SoundOff()
+    {
+        return PlayerPrefs.GetInt(SOUND_OFF);
+    }
+
+    public void SetMusicOff(int off)
+    {
+        PlayerPrefs.SetInt(MUSIC_OFF, off);
+    }
+
+    public int MusicOff()
+    {
+        return PlayerPrefs.GetInt(MUSIC_OFF);
+    }
+
+    public void SetAdTargetTime(int time)
+    {
+        PlayerPrefs.SetInt(AD_TARGET_TIME, time);
+    }
+
+    public int GetAdTargetTime()
+    {
+        return PlayerPrefs.GetInt(AD_TARGET_TIME);
+    }
+
+    public void SetChosenBall(string name)
+    {
+        PlayerPrefs.SetString(CHOSEN_BALL, name);
+    }
+
+    public string GetChosenBall()
+    {
+        return PlayerPrefs.GetString(CHOSEN_BALL, "Tiger");
+    }
 
     /// <summary>
-    /// Reports the highscore to the main leaderboard, then hands the local player's position in
+    /// Posts the highscore to the main leaderboard under GooglePlayManager's rule, then hands the local player's position in
     /// it (0 when not listed) to the rank screen.
     /// </summary>
     public void AddHighScoreToLeaderboard()
     {
-        Social.ReportScore(Highscore, GooglePlayManager.LEADERBOARD, (bool success) => { });
+        GooglePlayManager.Instance.PostScore();
         Social.LoadScores(GooglePlayManager.LEADERBOARD, (scores) =>
         {
             int rank = 0;

@@ -69,6 +69,8 @@ public class GameManager : MonoBehaviour
         BallManager.Instance.FindBallMenu();
         AdsManager.Instance.Init();
         GooglePlayManager.Instance.Init();
+        // The rank screen shows the saved best and position from the start.
+        Account.Instance.AddHighScoreToLeaderboard();
 	
 		//Assign state to Menu at start
 		if (CurrentGameState != GameState.GlobalPause)

@@ -236,8 +236,6 @@ public class ShopManager
         AudioManager.Instance.Play(AudioManager.GameAudio.Purchase, 0);
         LerpButtonManager.Instance.Set(button);
         Account.Instance.RemoveMoney(price);
-        Account.Instance.Save();
-        RefreshMoney();
         return true;
     }
 

@@ -10,6 +10,21 @@ using UnityEngine;
 public static class Program
 {
     /// <summary>
+    /// Buttons that the game knows only by the name that a hit reports, in the groups that show and
+    /// hide them.
+    /// </summary>
+    static readonly string[] s_Buttons = { "/CONSTANTS/MENU/MAIN_SHOP/SHOP", "/CONSTANTS/MENU/MAIN/ProBanner/GET_PRO",
+        "/CONSTANTS/MENU/MAIN/RESTORE/RESTORE_PURCHASE", "/CONSTANTS/MENU/MAIN_OPTIONS/OPTIONS/StatsButton", "/CONSTANTS/HUD/MAIN_HUD/HUD_SHOP",
+        "/CONSTANTS/SUBMENU/STATS/InfoButton", "/CONSTANTS/SUBMENU/CREDITS/SFX", "/CONSTANTS/BALL_MENU/Selves/Slider", "/CONSTANTS/BALL_MENU/Selves/Random" };
+
+    /// <summary>
+    /// The balls on the shelves, in BallManager's order.
+    /// </summary>
+    static readonly string[] s_Balls = { "Tiger", "Cosmic", "Alien", "Bouncy", "FootBall", "BeachBall", "BasketBall", "TennisBall", "YinYang", "WoodBall",
+        "Watermelon", "Smiley", "BabyMonster", "GrassBall", "RedStripes", "10-Ball", "BlueMonkey", "9-Ball", "Candy", "StarBall", "Pumpkin",
+        "Checkers", "BaseBall", "StoneBall", "Pirate", "EyeBall", "DiscoBall", "8-Ball", "TennisBallDirty", "GolfBall" };
+
+    /// <summary>
     /// The scene's scripts, on the objects that hold them, as the scene would load them.
     /// </summary>
     public static GameObject LoadScene()
@@ -19,6 +34,19 @@ public static class Program
         scene.AddComponent<UnityAdsInitializer>();
         scene.AddComponent<IAPHandler>();
         GameObject.Find("/CONSTANTS/MENU/MAIN_MODES/ChangeMode").AddComponent<RotateScript>();
+        foreach (string button in s_Buttons)
+        {
+            GameObject.Find(button);
+        }
+        // Each ball sits just behind the place where BallManager.Init puts its box: four in a block,
+        // then two shelves from x -20 in steps of 2.
+        for (int i = 0; i < s_Balls.Length; i++)
+        {
+            GameObject ball = GameObject.Find("/CONSTANTS/BALL_MENU/Selves/Balls/" + s_Balls[i]);
+            ball.tag = "Ball";
+            ball.transform.localPosition = i < 4 ? new Vector3(i < 2 ? -25f : -23f, i == 0 || i == 3 ? 2.2f : -0.8f, -4.4f)
+                : new Vector3(-20f + 2f * ((i - 4) % 13), i < 17 ? 2.2f : -0.8f, -4.4f);
+        }
         return scene;
     }
 

@@ -52,7 +52,16 @@ public class MobileNativeRateUs : MNPopup
 
     public void SetAppleId(string appleId) { AppleId = appleId; }
     public void SetAndroidAppUrl(string url) { AndroidAppUrl = url; }
-    protected override void Complete(MNDialogResult result) { OnComplete?.Invoke(result); }
+
+    // A rating opens the store page of the platform.
+    protected override void Complete(MNDialogResult result)
+    {
+        if (result == MNDialogResult.RATED)
+        {
+            Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? "https://apps.apple.com/app/id" + AppleId : AndroidAppUrl);
+        }
+        OnComplete?.Invoke(result);
+    }
 }
 
 public class MobileNativeDialog : MNPopup

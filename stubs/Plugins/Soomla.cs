@@ -7,10 +7,9 @@
 //   SoomlaStore.PayNextPurchase()                   test hook: the next BuyItem pays
 //   StoreInventory.BuyItem(string itemId)           paid: good balance +1 (a LifetimeVG stays at 1), a pack
 //                                                   adds its amount to its currency; fires OnMarketPurchase(item, "").
-//                                                   unpaid: balance unchanged, fires OnMarketPurchaseCancelled(item)
+//                                                   unpaid: balance unchanged
 //   StoreInventory.GetItemBalance(string itemId)    0 unless paid
 //   StoreEvents.OnMarketPurchase                    event Action<PurchasableVirtualItem, string> (item, payload)
-//   StoreEvents.OnMarketPurchaseCancelled           event Action<PurchasableVirtualItem>
 //   StoreEvents.OnRestoreTransactionsFinished       event Action<bool>: always true; paid balances are kept
 //   StoreInfo.Currencies, CurrencyPacks, Goods, Categories (lists), StoreInfo.Items (by item id)
 using System;
@@ -108,11 +107,9 @@ namespace Soomla.Store
     public static class StoreEvents
     {
         public static event Action<PurchasableVirtualItem, string> OnMarketPurchase;
-        public static event Action<PurchasableVirtualItem> OnMarketPurchaseCancelled;
         public static event Action<bool> OnRestoreTransactionsFinished;
 
         internal static void MarketPurchase(PurchasableVirtualItem item, string payload) { OnMarketPurchase?.Invoke(item, payload); }
-        internal static void MarketPurchaseCancelled(PurchasableVirtualItem item) { OnMarketPurchaseCancelled?.Invoke(item); }
         internal static void RestoreTransactionsFinished(bool success) { OnRestoreTransactionsFinished?.Invoke(success); }
     }
 
@@ -167,7 +164,6 @@ namespace Soomla.Store
             Debug.Log("Store: buy " + itemId + (paid ? " paid" : " cancelled"));
             if (!paid)
             {
-                StoreEvents.MarketPurchaseCancelled(item);
                 return;
             }
             VirtualCurrencyPack pack = item as VirtualCurrencyPack;

@@ -303,7 +303,6 @@ namespace UnityEngine
             set { localPosition = m_Parent == null ? value : value - m_Parent.position; }
         }
 
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
@@ -348,8 +347,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
     }
 
     public class Behaviour : Component
@@ -446,8 +443,6 @@ namespace UnityEngine
             }
         }
 
-        public Material sharedMaterial { get { return m_Material; } set { material = value; } }
-
         internal override Component CloneComponent()
         {
             Renderer copy = (Renderer)base.CloneComponent();
@@ -468,9 +463,6 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force,
-        Acceleration,
-        Impulse,
         VelocityChange
     }
 
@@ -480,14 +472,12 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1f;
 
+        /// <summary>The game uses VelocityChange only: the force is a change of velocity.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Impulse ? force / (mode == ForceMode.Impulse ? mass : 1f) : force * Time.deltaTime;
+            velocity += force;
         }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
         public void Sleep() { velocity = Vector3.zero; }
         public void WakeUp() { }

@@ -12,19 +12,18 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_Time;
+        internal static double s_RealTime;
         public static float deltaTime = 1f / 60f;
         public static float timeScale = 1f;
-        public static int frameCount;
 
         public static float time { get { return (float)s_Time; } }
+        public static float realtimeSinceStartup { get { return (float)s_RealTime; } }
     }
 
     public enum KeyCode
     {
         None,
-        Escape,
-        Space,
-        Return
+        Escape
     }
 
     public static class Input
@@ -43,22 +42,32 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-        /// <summary>Reports the collider of the object under the pointer, if it can be hit.</summary>
+        static bool Hittable(GameObject go)
+        {
+            Vector3 scale = go.transform.lossyScale;
+            return go.activeInHierarchy && go.GetComponent<Collider>().enabled && scale.x != 0f && scale.y != 0f;
+        }
+
+        /// <summary>Reports the collider of the object under the pointer, if it can be hit, or of a
+        /// sibling that covers it: one in front of it at the same spot (a ball still in its box: the box).</summary>
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
         {
             hit = new RaycastHit();
             GameObject target = Host.s_Pointer;
-            if (target == null || !target.activeInHierarchy)
+            if (target == null || !Hittable(target))
             {
                 return false;
             }
-            Vector3 scale = target.transform.lossyScale;
-            Collider collider = target.GetComponent<Collider>();
-            if (!collider.enabled || scale.x == 0f || scale.y == 0f)
+            Transform parent = target.transform.parent;
+            Vector3 at = target.transform.position;
+            foreach (Transform other in parent == null ? Host.s_Roots : parent.m_Children)
             {
-                return false;
+                if (other.position.x == at.x && other.position.y == at.y && other.position.z < at.z && Hittable(other.gameObject))
+                {
+                    target = other.gameObject;
+                }
             }
-            hit.collider = collider;
+            hit.collider = target.GetComponent<Collider>();
             hit.point = Host.s_HitPoint;
             return true;
         }
@@ -104,7 +113,6 @@ namespace UnityEngine
         class Data
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -131,19 +139,10 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(Prefs.Ints, key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(Prefs.Floats, key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(Prefs.Strings, key, defaultValue); }
-        public static bool HasKey(string key) { return Prefs.Ints.ContainsKey(key) || Prefs.Floats.ContainsKey(key) || Prefs.Strings.ContainsKey(key); }
 
         public static void SetInt(string key, int value) { Prefs.Ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Prefs.Floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Prefs.Strings[key] = value; Save(); }
-
-        public static void DeleteAll()
-        {
-            s_Data = new Data();
-            Save();
-        }
 
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
     }
@@ -151,15 +150,13 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
     }
 
     public enum RuntimePlatform
     {
         Android,
-        IPhonePlayer,
-        LinuxPlayer
+        IPhonePlayer
     }
 
     public static class Application
@@ -171,26 +168,23 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
     }
 
-    /// <summary>A local player whose sign-in succeeds unless AuthenticateSucceeds is cleared; reported
-    /// scores and progress are kept, and the UI calls log what they would show.</summary>
+    /// <summary>A local player whose sign-in succeeds; reported scores and progress are kept, and the
+    /// UI calls log what they would show.</summary>
     public static class Social
     {
         class LocalUser : ILocalUser
         {
-            public bool authenticated { get { return s_Authenticated; } }
             public string id { get { return "local"; } }
-            public string userName { get { return "Player"; } }
 
             public void Authenticate(Action<bool> callback)
             {
-                s_Authenticated = AuthenticateSucceeds;
+                s_Authenticated = true;
                 callback(s_Authenticated);
             }
         }
 
         class Score : IScore
         {
-            public string leaderboardID { get; set; }
             public string userID { get; set; }
             public long value { get; set; }
             public int rank { get; set; }
@@ -198,7 +192,6 @@ namespace UnityEngine
 
         static LocalUser s_LocalUser = new LocalUser();
         static bool s_Authenticated;
-        public static bool AuthenticateSucceeds = true;
         public static Dictionary<string, long> Scores = new Dictionary<string, long>();
         public static Dictionary<string, double> Progress = new Dictionary<string, double>();
 
@@ -229,7 +222,7 @@ namespace UnityEngine
         {
             long best;
             callback(Scores.TryGetValue(board, out best)
-                ? new IScore[] { new Score { leaderboardID = board, userID = s_LocalUser.id, value = best, rank = 1 } }
+                ? new IScore[] { new Score { userID = s_LocalUser.id, value = best, rank = 1 } }
                 : new IScore[0]);
         }
 
@@ -242,15 +235,12 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
         string id { get; }
-        string userName { get; }
         void Authenticate(Action<bool> callback);
     }
 
     public interface IScore
     {
-        string leaderboardID { get; }
         string userID { get; }
         long value { get; }
         int rank { get; }

@@ -50,6 +50,15 @@ public class BallTests
     }
 
     [Fact]
+    public void ATapOnABallStillInItsBoxDoesNotChooseIt()
+    {
+        TestGame.Start();
+        OpenShelf();
+        Assert.True(Host.Tap("Cosmic"));
+        Assert.Equal("Tiger", Account.Instance.GetChosenBall());
+    }
+
+    [Fact]
     public void AFactoryDrawTakes500CoinsAndRevealsANewBall()
     {
         StartInTheFactory(500, false);
@@ -58,6 +67,7 @@ public class BallTests
         Host.Tap("/CONSTANTS/BALL_MENU/Button");
         Host.Wait(2.0f);
         Assert.Equal(0, Account.Instance.Money);
+        Assert.Equal("0", TestGame.Text("/CONSTANTS/BALL_MENU/TOTALCOINS"));
         Assert.Equal("New!", TestGame.Text(FACTORY + "/New"));
         Assert.Equal(TigerManager.Instance.BallName, TestGame.Text(FACTORY + "/Name"));
         Assert.Equal(1, Account.Instance.BallsUncovered());
@@ -73,6 +83,8 @@ public class BallTests
         Host.Wait(0.5f);
         Assert.Equal(MenuManager.OpenMenu.Balls, MenuManager.Instance.CurrentMenu);
         Assert.False(GameObject.Find(FACTORY).activeSelf);
+        TestGame.Restart();
+        Assert.Equal(0, Account.Instance.Money);
     }
 
     [Fact]

@@ -97,6 +97,7 @@ public class MenuTests
         Assert.Equal("4/300", TestGame.Text("/CONSTANTS/MENU/MAIN/FREE_STARS/NumStars"));
         Assert.Equal("1/100", TestGame.Text("/CONSTANTS/MENU/MAIN/FREE_STARS/NumThunders"));
         Assert.Equal(TigerManager.GameMode.FreeThrows, TigerManager.Instance.CurrentMode);
+        Assert.False(Host.Tap("SHOP"));
 
         TapAndWait("ChangeMode");
         Assert.Equal("Best : 12", TestGame.Text(HEADLINE));

@@ -64,10 +64,23 @@ public class RankTests
     }
 
     [Fact]
-    public void ABestOf999IsPostedOnlyPastTheShotsGate()
+    public void TheRankScreenShowsTheSavedBestAndPositionFromTheStart()
     {
-        StartSignedIn(999, 1999);
+        StartSignedIn(12, 0);
+        Host.Tap("LeaderboardIcon");
+        Host.Wait(0.5f);
+        Assert.Equal("Your Best : 12", TestGame.Text("/CONSTANTS/SUBMENU/TOP100/YourBest"));
+        Assert.Equal("Your Position : 1", TestGame.Text("/CONSTANTS/SUBMENU/TOP100/YourPosition"));
+    }
+
+    [Fact]
+    public void ABestOf999IsPostedOnlyPastTheStage8AndShotsGates()
+    {
+        StartSignedIn(999, 2000);
+        Assert.False(Social.Scores.ContainsKey(GooglePlayManager.LEADERBOARD));
+
         Account.Instance.SetStageBest(8, 1, 0);
+        PlayerPrefs.SetInt("SHOTS", 1999);
         TestGame.Restart();
         Assert.False(Social.Scores.ContainsKey(GooglePlayManager.LEADERBOARD));
 

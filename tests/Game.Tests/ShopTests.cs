@@ -40,6 +40,8 @@ public class ShopTests
         StartWith(30, 0);
         Host.Tap("ARROW_NEXT");
         Host.Wait(1);
+        Host.Tap("UNLOCK");
+        Host.Wait(1);
         Host.Tap("GET_PRO");
         Host.Wait(0.5f);
         Assert.False(Account.Instance.ProUser);
