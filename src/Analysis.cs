@@ -1,26 +1,37 @@
 using UnityEngine;
 
 /// <summary>
-/// The music: its volume, its tracks and the beat that the levels dance to.
+/// The music: its volume, its tracks, and the level of the sound playing that the levels dance to.
 /// </summary>
 public class Analysis
 {
     private const int TRACKS = 3;
+    private const int SAMPLES = 256;
+
+    private static readonly float[] s_Samples = new float[SAMPLES];
 
     private static AudioSource s_Music;
     private static AudioClip[] s_Tracks;
     private static int s_Track;
 
     /// <summary>
-    /// The beat's scale: 1 plus a pulse of up to 0.15 twice a second, at the music's volume, so it
-    /// never falls below 1 (TransitionManager.BringLevel multiplies a rate by it).
+    /// 1 plus the level (root mean square) of the output samples of the sound playing: the effect
+    /// in play where AudioManager.FxPlaying says so, else the music. It is 1 in silence and never
+    /// falls below (TransitionManager.BringLevel multiplies a rate by it).
     /// </summary>
     public static float ScalingValue
     {
         get
         {
-            float volume = s_Music == null ? 0.0f : s_Music.volume;
-            return 1.0f + 0.15f * volume * Mathf.Abs(Mathf.Sin(Time.time * Mathf.PI * 2.0f));
+            AudioSource source = AudioManager.Instance.FxPlaying() ? AudioManager.Instance.CurrentSound : Music();
+            source.GetOutputData(s_Samples, 0);
+
+            float sum = 0.0f;
+            for (int i = 0; i < SAMPLES; i++)
+            {
+                sum += s_Samples[i] * s_Samples[i];
+            }
+            return 1.0f + Mathf.Sqrt(sum / SAMPLES);
         }
     }
 

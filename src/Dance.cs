@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves a level part with the music's beat while enabled.
+/// Moves a level part with the level of the sound playing while enabled.
 /// </summary>
 public class Dance : MonoBehaviour
 {

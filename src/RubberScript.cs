@@ -12,7 +12,7 @@ public class RubberScript : MonoBehaviour
     public static float SpeedBoost;
 
     // Rises about 10 units, past the camera's upper point, before it falls back.
-    private const float c_ThrowSpeed = 14.0f;
+    private const float THROW_SPEED = 14.0f;
 
     private Rigidbody m_Rigidbody;
     private bool m_Pressed;
@@ -104,7 +104,7 @@ public class RubberScript : MonoBehaviour
         Launched = true;
 
         m_Rigidbody.isKinematic = false;
-        m_Rigidbody.velocity = new Vector3(Mathf.Clamp(drag.x * 2.0f, -6.0f, 6.0f), c_ThrowSpeed + Mathf.Clamp(drag.y, 0.0f, 4.0f), 4.0f);
+        m_Rigidbody.velocity = new Vector3(Mathf.Clamp(drag.x * 2.0f, -6.0f, 6.0f), THROW_SPEED + Mathf.Clamp(drag.y, 0.0f, 4.0f), 4.0f);
 
         TigerManager.Instance.ShotsThrown++;
         AudioManager.Instance.Play(AudioManager.GameAudio.BallSound, 0.8f + m_Rigidbody.velocity.magnitude * 0.02f);

@@ -175,8 +175,6 @@ public class StageManager
 
         m_Map.SetActive(true);
         MenuManager.Instance.ActivateBackButton(true);
-        // The menu ball stays on the map while the menu is hidden.
-        MenuManager.Instance.ParentBall(false);
         MenuManager.Instance.CurrentMenu = MenuManager.OpenMenu.Checkpoints;
         GameManager.CurrentGameState = GameManager.GameState.Checkpoints;
 

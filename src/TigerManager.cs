@@ -73,7 +73,8 @@ public class TigerManager
         else
         {
             CurrentStage = MenuManager.Instance.SelectedCheckpoint;
-            CurrentWorld = StageManager.Instance.Stage[CurrentStage].Worlds[0];
+            StageManager.StageData stage = StageManager.Instance.Stage[CurrentStage];
+            CurrentWorld = stage.Worlds[stage.ExtraShuffled ? Random.Range(0, stage.Worlds.Length) : 0];
             CurrentLevel = 0;
             HUDManager.Instance.CurrentScore = StageManager.Instance.Stage[CurrentStage].StartScore;
         }
@@ -85,7 +86,8 @@ public class TigerManager
         HUDManager.Instance.CoinsSpent = 0;
 
         Combo = 0;
-        PreviousHighscore = Account.Instance.Highscore;
+        // A free-throws score is never a new main-mode best.
+        PreviousHighscore = CurrentMode == GameMode.FreeThrows ? int.MaxValue : Account.Instance.Highscore;
         GameOver = false;
         NewStage = false;
         NewWorld = false;
@@ -219,6 +221,8 @@ public class TigerManager
             {
                 Ball.AddComponent<RubberScript>();
             }
+
+            AudioManager.Instance.SetBallSound();
         }
 
         Rigidbody body = Ball.GetComponent<Rigidbody>();
@@ -228,7 +232,6 @@ public class TigerManager
         m_BallFrozen = false;
         RubberScript.Launched = false;
 
-        AudioManager.Instance.SetBallSound();
         ActivateShadow(true);
 
         Time.timeScale = 1.0f;
@@ -354,7 +357,7 @@ public class TigerManager
 
         if (lives > bestLives || bombs > bestBombs)
         {
-            Account.Instance.SetStageBest(CurrentStage, Mathf.Max(lives, bestLives), Mathf.Max(bombs, bestBombs));
+            Account.Instance.SetStageBest(CurrentStage, lives, bombs);
         }
     }
 }

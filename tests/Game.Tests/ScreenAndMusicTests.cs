@@ -57,4 +57,18 @@ public class ScreenAndMusicTests
         Assert.Equal("Music_1", Music().clip.name);
         Assert.True(Music().isPlaying);
     }
+
+    [Fact]
+    public void TheBallSoundsAsLoudAtTheThirdLevelAsAtTheFirst()
+    {
+        TestGame.Start();
+        TestGame.Play();
+        TestGame.Throw("Goal", 4.0f);
+        float first = TigerManager.Instance.Ball.GetComponent<AudioSource>().volume;
+
+        TestGame.Throw("Goal", 4.0f);
+        TestGame.Throw("Goal", 4.0f);
+        Assert.True(first > 0.0f);
+        Assert.Equal(first, TigerManager.Instance.Ball.GetComponent<AudioSource>().volume);
+    }
 }

@@ -53,6 +53,27 @@ public class StageMapTests
     }
 
     [Fact]
+    public void AFreeThrowsRunAboveTheMainBestIsNoNewBest()
+    {
+        StartWithBest(10);
+        Host.Tap("ChangeMode");
+        Host.Wait(1);
+        Host.Tap("PLAY");
+        Host.Wait(1);
+        Host.Tap("/CONSTANTS/CHECKPOINTS/Levels/Level_0_0");
+        Host.Wait(1);
+        for (int i = 0; i < 12; i++)
+        {
+            TestGame.Throw("Goal", 0.5f);
+        }
+        TestGame.Throw("Floor", 7.0f);
+
+        Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
+        Assert.Equal(12, Account.Instance.GetLevelScore(0, 0));
+        Assert.Equal(string.Empty, TestGame.Text("/CONSTANTS/MENU/MAIN_HEADLINE/NEW_BEST"));
+    }
+
+    [Fact]
     public void ShuffleKeepsEachStagesWorlds()
     {
         StartWithBest(500);
