@@ -495,8 +495,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length = 1f;
-        /// <summary>The clip's samples; a blank clip has none and is silent.</summary>
-        public float[] data;
     }
 
     /// <summary>Plays nothing audible: it keeps what was set and counts a clip's length as playing time.</summary>
@@ -517,14 +515,10 @@ namespace UnityEngine
         public void Play() { m_StartedAt = Time.time; }
         public void Stop() { m_StartedAt = -1f; }
 
-        /// <summary>The playing clip's samples, repeated, at the source's volume; silence when
-        /// nothing plays or the clip is blank.</summary>
+        /// <summary>The samples that play: the clips are blank, so they are silent.</summary>
         public void GetOutputData(float[] samples, int channel)
         {
-            for (int i = 0; i < samples.Length; i++)
-            {
-                samples[i] = isPlaying && clip != null && clip.data != null ? clip.data[i % clip.data.Length] * volume : 0f;
-            }
+            Array.Clear(samples, 0, samples.Length);
         }
     }
 
