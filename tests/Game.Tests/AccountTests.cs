@@ -3,45 +3,25 @@ using Xunit;
 
 public class AccountTests
 {
-    const string HEADLINE = "/CONSTANTS/MENU/MAIN_HEADLINE/HEADLINE";
     const string SOUND = "/CONSTANTS/MENU/MAIN_OPTIONS/OPTIONS/SoundButton/";
 
     [Fact]
-    public void StatsShowTheRunsBestScoreMissesAndCombo()
+    public void ChosenBallAndSoundEffectsOffSurviveARestart()
     {
         TestGame.Start();
-        TestGame.Play();
-        TestGame.Throw("Goal", 4.0f);
-        TestGame.Throw("Floor", 7.0f);
-
-        Host.Tap("OptionsButton");
+        PlayerPrefs.SetString("BALLS_DISCOVERED", "1,");
+        Host.Tap("Tiger(Clone)", "MenuBalls");
         Host.Wait(0.5f);
-        Host.Tap("StatsButton");
-        Host.Wait(1.0f);
-
-        string stats = TestGame.Text("/CONSTANTS/SUBMENU/STATS/StatsText");
-        Assert.Contains("BEST SCORE : 1\n", stats);
-        Assert.Contains("BEST COMBO : x1\n", stats);
-        Assert.Contains("SHOTS MISSED : 50%", stats);
-    }
-
-    [Fact]
-    public void ProfileSurvivesARestart()
-    {
-        TestGame.Start();
-        Account.Instance.Highscore = 12;
-        Account.Instance.AddMoney(150);
-        Account.Instance.Save();
-        MenuManager.Instance.SwitchMenuBall("Zebra");
+        Host.Tap("Cosmic", "Ball");
+        Host.Tap("BACKBUTTON");
+        Host.Wait(0.5f);
         Host.Tap("OptionsButton");
         Host.Wait(0.5f);
         Host.Tap(SOUND + "SfxOn");
 
         TestGame.Restart();
 
-        Assert.Equal("Best : 12", TestGame.Text(HEADLINE));
-        Assert.Equal(150, Account.Instance.Money);
-        Assert.Equal("Zebra(Clone)", MenuManager.Instance.MainBall.name);
+        Assert.Equal("Cosmic(Clone)", MenuManager.Instance.MainBall.name);
         Assert.True(GameObject.Find(SOUND + "SfxOff").activeSelf);
         Assert.Equal(0, AudioManager.Instance.SfxVolume);
     }

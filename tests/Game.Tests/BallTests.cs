@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class BallTests
@@ -99,5 +100,20 @@ public class BallTests
         Host.Tap(BONUS + "BonusCoinsPro");
         Assert.InRange(Account.Instance.Money, 100, 299);
         Assert.DoesNotContain(Host.Log, line => line.StartsWith("Ads: show"));
+    }
+
+    [Fact]
+    public void AFailedAdPaysNothingAndASkippedOneLess()
+    {
+        StartInTheFactory(0, false);
+        Advertisement.NextResult = ShowResult.Failed;
+        Host.Tap(BONUS + "BonusCoins");
+        Host.Wait(1.0f);
+        Assert.Equal(0, Account.Instance.Money);
+        Assert.Equal("Coins!", TestGame.Text(BONUS + "Timer"));
+
+        Advertisement.NextResult = ShowResult.Skipped;
+        Host.Tap(BONUS + "BonusCoins");
+        Assert.InRange(Account.Instance.Money, 100, 199);
     }
 }

@@ -4,18 +4,6 @@ using Xunit;
 public class FaultTests
 {
     [Fact]
-    public void ExitDialogAnsweredYesQuitsTheGame()
-    {
-        TestGame.Start();
-        PopUpHandler popups = new GameObject("PopUps").AddComponent<PopUpHandler>();
-
-        popups.SetupExitDialogue("Exit", "Leave the game?");
-        MNPopup.Answer(MNDialogResult.YES);
-
-        Assert.True(Host.QuitRequested);
-    }
-
-    [Fact]
     public void ScreenWiderThanTheTableGetsTheWidestView()
     {
         TestGame.Start();

@@ -6,19 +6,6 @@ public class HudTests
     const string Lives = "/CONSTANTS/HUD/MAIN_HUD/LIVES";
 
     [Fact]
-    public void AGoalEarnsACoinThatReachesTheAccountWhenTheRunEnds()
-    {
-        TestGame.Start();
-        TestGame.Play();
-        TestGame.Throw("Goal", 4.0f);
-        Assert.Equal("1", TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
-        Assert.Equal(1, HUDManager.Instance.CoinsNum);
-
-        TestGame.Throw("Floor", 7.0f);
-        Assert.Equal(1, Account.Instance.Money);
-    }
-
-    [Fact]
     public void AnExtraLifeFromTheHudShopJoinsAtTheNextCheckpoint()
     {
         TestGame.Start();
@@ -57,5 +44,27 @@ public class HudTests
 
         Assert.Equal(2, HUDManager.Instance.LivesNum);
         Assert.Equal("2", TestGame.Text(Lives));
+    }
+
+    [Fact]
+    public void TheMapFromAFreeThrowsRunGoesBackToTheSameRun()
+    {
+        TestGame.Start();
+        Host.Tap("ChangeMode");
+        Host.Wait(1.0f);
+        TestGame.Play();
+        Host.Tap("/CONSTANTS/CHECKPOINTS/Levels/Level_0_0");
+        Host.Wait(1.0f);
+        TestGame.Throw("Goal", 3.0f);
+
+        Host.Tap("/CONSTANTS/HUD/MAIN_HUD/HUD_MAP");
+        Host.Wait(1.0f);
+        Assert.Equal(GameManager.GameState.Checkpoints, GameManager.CurrentGameState);
+        Assert.True(TigerManager.Instance.Paused);
+        Host.Tap("BACKBUTTON");
+        Host.Wait(1.0f);
+        Assert.Equal(GameManager.GameState.MainGame, GameManager.CurrentGameState);
+        Assert.False(TigerManager.Instance.Paused);
+        Assert.Equal("1", TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
     }
 }

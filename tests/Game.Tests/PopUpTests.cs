@@ -28,6 +28,16 @@ public class PopUpTests
     }
 
     [Fact]
+    public void ExitDialogAnsweredYesQuitsTheGame()
+    {
+        TestGame.Start();
+        Popups().SetupExitDialogue("Exit", "Leave the game?");
+        MNPopup.Answer(MNDialogResult.YES);
+
+        Assert.True(Host.QuitRequested);
+    }
+
+    [Fact]
     public void ThePreloaderHidesItselfAfterThreeSeconds()
     {
         TestGame.Start();
@@ -39,11 +49,35 @@ public class PopUpTests
     }
 
     [Fact]
-    public void IAPHandlerLogsTheTimeEachSecondForThreeSeconds()
+    public void WorldsAboveTheBestShowTheirPopupAndTheHundredthGoalStepsThroughFourTexts()
     {
         TestGame.Start();
-        Host.Wait(2.0f);
+        PlayerPrefs.SetInt("HIGHSCORE", 80);
+        PlayerPrefs.SetInt("PRO_USER", 1);
+        TestGame.Restart();
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Tap("ARROW_NEXT");
+            Host.Wait(0.5f);
+        }
+        TestGame.Play();
+        GameObject popup = GameObject.Find("PopUp(Clone)");
+        while (HUDManager.Instance.CurrentScore < 99)
+        {
+            TestGame.Throw("Goal", 4.0f);
+            int score = HUDManager.Instance.CurrentScore;
+            Assert.Equal(score % 5 == 0 && score > 80, popup.activeSelf);
+        }
+        Assert.Equal("\nFINAL WORLD\n\nDISCOVERED!!", TestGame.Text("PopUp(Clone)"));
 
-        Assert.Equal(new[] { "0", "1", "2", "3" }, Host.Log.FindAll(line => float.TryParse(line, out _)));
+        TestGame.Throw("Goal", 4.0f);
+        foreach (string text in new[] { "\n\nEASY TIGER!!\n", "\nYou Finished\n\nAll The Levels!", "\nNext Checkpoint\n\nAt 150...", "\n\nGOOD LUCK!" })
+        {
+            Assert.True(popup.activeSelf);
+            Assert.Equal(text, TestGame.Text("PopUp(Clone)"));
+            Host.Tap("PopUp(Clone)");
+            Host.Wait(1.5f);
+        }
+        Assert.False(popup.activeSelf);
     }
 }

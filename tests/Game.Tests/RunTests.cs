@@ -33,7 +33,7 @@ public class RunTests
     }
 
     [Fact]
-    public void LosingTheLastLifeEndsTheRunWithTheBestSaved()
+    public void LosingTheLastLifeEndsTheRunWithItsBestCoinsAndStatsSaved()
     {
         TestGame.Start();
         TestGame.Play();
@@ -42,9 +42,18 @@ public class RunTests
 
         Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
         Assert.Equal("NEW!", TestGame.Text("/CONSTANTS/MENU/MAIN_HEADLINE/NEW_BEST"));
+        Host.Tap("OptionsButton");
+        Host.Wait(0.5f);
+        Host.Tap("StatsButton");
+        Host.Wait(1.0f);
+        string stats = TestGame.Text("/CONSTANTS/SUBMENU/STATS/StatsText");
+        Assert.Contains("BEST SCORE : 1\n", stats);
+        Assert.Contains("BEST COMBO : x1\n", stats);
+        Assert.Contains("SHOTS MISSED : 50%", stats);
 
         TestGame.Restart();
         Assert.Equal("Best : 1", TestGame.Text("/CONSTANTS/MENU/MAIN_HEADLINE/HEADLINE"));
+        Assert.Equal(1, Account.Instance.Money);
     }
 
     [Fact]

@@ -57,4 +57,32 @@ public class ScreenAndMusicTests
         Assert.Equal("Music_1", Music().clip.name);
         Assert.True(Music().isPlaying);
     }
+
+    [Fact]
+    public void TheBasketPopRisesWithTheComboAndTheBallsPitchWithItsSpeed()
+    {
+        TestGame.Start();
+        TestGame.Play();
+        AudioSource pop = GameObject.Find("/CONSTANTS/SOUNDS/GoalSound").GetComponent<AudioSource>();
+        AudioSource ball = TigerManager.Instance.Ball.GetComponent<AudioSource>();
+        Host.Tap("Ball");
+        Host.Wait(0.3f);
+        float tapped = ball.pitch;
+        Host.Touch(TigerManager.Instance.Ball, "Goal");
+        Host.Wait(4.0f);
+        Assert.Equal(("POP_0", 1.05f), (pop.clip.name, pop.pitch));
+
+        // Aimed sideways, the ball flies faster.
+        Host.Drag("Ball", 0.0f, 3.0f);
+        Host.Wait(0.3f);
+        Assert.True(ball.pitch > tapped);
+        Host.Touch(TigerManager.Instance.Ball, "Goal");
+        Host.Wait(4.0f);
+        TestGame.Throw("Goal", 4.0f);
+        TestGame.Throw("Goal", 4.0f);
+        Assert.Equal(("POP_1", 1.2f), (pop.clip.name, pop.pitch));
+        TestGame.Throw("Goal", 4.0f);
+        TestGame.Throw("Goal", 4.0f);
+        Assert.Equal(("POP_2", 1.3f), (pop.clip.name, pop.pitch));
+    }
 }

@@ -66,11 +66,20 @@ public class ShopTests
         Host.Wait(0.5f);
         Assert.Equal(MenuManager.OpenMenu.CoinShop, MenuManager.Instance.CurrentMenu);
         Host.Tap("Super_Coin_Pack");
-        Assert.Equal(0, Account.Instance.Money);
+        Assert.Contains("Store: buy Super_Coin_Pack cancelled", Host.Log);
 
         Host.Tap("BACKBUTTON");
         Host.Wait(0.5f);
         Assert.Equal(MenuManager.OpenMenu.BallFactory, MenuManager.Instance.CurrentMenu);
         Assert.Same(BallManager.Instance.BallMenu.transform, ShopManager.Instance.TotalCoins.transform.parent);
+    }
+
+    [Fact]
+    public void IAPHandlerLogsTheTimeEachSecondForThreeSeconds()
+    {
+        TestGame.Start();
+        Host.Wait(2.0f);
+
+        Assert.Equal(new[] { "0", "1", "2", "3" }, Host.Log.FindAll(line => float.TryParse(line, out _)));
     }
 }

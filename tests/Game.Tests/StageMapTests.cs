@@ -32,7 +32,7 @@ public class StageMapTests
     }
 
     [Fact]
-    public void FreeThrowsLevelStartsOnlyWhenReached()
+    public void FreeThrowsLevelStartsOnlyWhenReachedAndKeepsItsBestForTheStars()
     {
         StartWithBest(30);
         Host.Tap("ChangeMode");
@@ -50,6 +50,17 @@ public class StageMapTests
         Assert.Equal(GameManager.GameState.MainGame, GameManager.CurrentGameState);
         Assert.Equal(1, TigerManager.Instance.CurrentWorld);
         Assert.Equal(2, TigerManager.Instance.CurrentLevel);
+        TestGame.Throw("Goal", 3.0f);
+        TestGame.Throw("Goal", 3.0f);
+        TestGame.Throw("Floor", 7.0f);
+
+        TestGame.Restart();
+        Host.Tap("ChangeMode");
+        Host.Wait(1);
+        Assert.Equal("1/300", TestGame.Text("/CONSTANTS/MENU/MAIN/FREE_STARS/NumStars"));
+        Host.Tap("PLAY");
+        Host.Wait(1);
+        Assert.Equal("2", TestGame.Text("/CONSTANTS/CHECKPOINTS/Levels/Level_1_2/Score"));
     }
 
     [Fact]

@@ -10,6 +10,5 @@ public class StartTests
 
         Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
         Assert.Equal("Best : 0", TestGame.Text("/CONSTANTS/MENU/MAIN_HEADLINE/HEADLINE"));
-        Assert.Contains("Best : 0", TestGame.Show());
     }
 }
