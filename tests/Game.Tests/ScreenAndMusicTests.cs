@@ -59,16 +59,32 @@ public class ScreenAndMusicTests
     }
 
     [Fact]
-    public void TheBallSoundsAsLoudAtTheThirdLevelAsAtTheFirst()
+    public void TheBasketPopRisesWithTheComboTheBallsPitchWithItsSpeedAndItsVolumeStays()
     {
         TestGame.Start();
         TestGame.Play();
-        TestGame.Throw("Goal", 4.0f);
-        float first = TigerManager.Instance.Ball.GetComponent<AudioSource>().volume;
+        AudioSource pop = GameObject.Find("/CONSTANTS/SOUNDS/GoalSound").GetComponent<AudioSource>();
+        AudioSource ball = TigerManager.Instance.Ball.GetComponent<AudioSource>();
+        Host.Tap("Ball");
+        Host.Wait(0.3f);
+        float tapped = ball.pitch;
+        Host.Touch(TigerManager.Instance.Ball, "Goal");
+        Host.Wait(4.0f);
+        Assert.Equal(("POP_0", 1.05f), (pop.clip.name, pop.pitch));
+        float volume = ball.volume;
 
+        // Aimed sideways, the ball flies faster.
+        Host.Drag("Ball", 0.0f, 3.0f);
+        Host.Wait(0.3f);
+        Assert.True(ball.pitch > tapped);
+        Host.Touch(TigerManager.Instance.Ball, "Goal");
+        Host.Wait(4.0f);
         TestGame.Throw("Goal", 4.0f);
         TestGame.Throw("Goal", 4.0f);
-        Assert.True(first > 0.0f);
-        Assert.Equal(first, TigerManager.Instance.Ball.GetComponent<AudioSource>().volume);
+        Assert.Equal(("POP_1", 1.2f), (pop.clip.name, pop.pitch));
+        TestGame.Throw("Goal", 4.0f);
+        TestGame.Throw("Goal", 4.0f);
+        Assert.Equal(("POP_2", 1.3f), (pop.clip.name, pop.pitch));
+        Assert.Equal(volume, ball.volume);
     }
 }
