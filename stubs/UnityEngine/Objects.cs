@@ -223,6 +223,12 @@ namespace UnityEngine
         /// anywhere; where none exists, a blank one is made, parents included.</summary>
         public static GameObject Find(string path)
         {
+            return Find(path, true);
+        }
+
+        /// <summary>As Find; without make, null where the scene has no such object.</summary>
+        internal static GameObject Find(string path, bool make)
+        {
             string[] parts = path.Trim('/').Split('/');
             if (parts.Length == 1)
             {
@@ -233,7 +239,7 @@ namespace UnityEngine
                         return go;
                     }
                 }
-                return new GameObject(parts[0]);
+                return make ? new GameObject(parts[0]) : null;
             }
             Transform current = null;
             foreach (string part in parts)
@@ -242,6 +248,10 @@ namespace UnityEngine
                 Transform next = siblings.Find(t => t.gameObject.name == part && !t.gameObject.m_Destroyed);
                 if (next == null)
                 {
+                    if (!make)
+                    {
+                        return null;
+                    }
                     next = new GameObject(part).transform;
                     next.SetParent(current, false);
                 }
