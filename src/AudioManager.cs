@@ -321,6 +321,8 @@ public class AudioManager
 
     public void SetForAnalysis(GameAudio sound)
     {
+        m_BallSoundPlaying = false;
+
         CurrentSound = m_Sounds[(int)sound].Sound;
     }
 

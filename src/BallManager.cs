@@ -179,7 +179,6 @@ public class BallManager
 
         m_MainButton = GameObject.Find("CONSTANTS/BALL_MENU/Button/");
 
-        m_BallFactory.SetActive(false);
         m_ButtonHud.SetActive(false);
 
         m_DisplayBalls = new GameObject[30];
@@ -276,6 +275,8 @@ public class BallManager
         {
             m_FactoryBoxes[i].SetActive(false);
         }
+        // Hidden only now: Find skips inactive objects, so its boxes above are looked up first.
+        m_BallFactory.SetActive(false);
 
         // Only set once all lookups above have succeeded.
         GameManager.BallsDone = true;

@@ -57,6 +57,8 @@ public class GameManager : MonoBehaviour
         AudioManager.Instance.Init();
 
         Account.Instance.Init();
+        // Before MenuManager hides the rank screen, since Find skips hidden objects.
+        GooglePlayManager.Instance.Init();
 		TransitionManager.Instance.Init ();
 		StageManager.Instance.Init ();
 		TigerManager.Instance.Init ();
@@ -68,7 +70,6 @@ public class GameManager : MonoBehaviour
         CameraManager.Instance.Init ();
         BallManager.Instance.FindBallMenu();
         AdsManager.Instance.Init();
-        GooglePlayManager.Instance.Init();
         // The rank screen shows the saved best and position from the start.
         Account.Instance.AddHighScoreToLeaderboard();
 	

@@ -389,7 +389,7 @@ public class MenuManager
             GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/ModeCursor")) as GameObject;
         }
 
-        if (Account.Instance.TotalMoney() >= 500 || Account.Instance.Highscore > 15 && !m_BallsSeen)
+        if ((Account.Instance.TotalMoney() >= 500 || Account.Instance.Highscore > 15) && !m_BallsSeen)
         {
             GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/BallCursor")) as GameObject;
         }

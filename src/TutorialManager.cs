@@ -154,6 +154,8 @@ public class TutorialManager
         m_CurrentType = type;
         m_LerpTimer = 0;
         m_LerpSpeed = speed;
+        // Taps wait for the new popup to be fully shown.
+        Showing = false;
 
         // Target y is shifted by the main menu button height so the popup lines up with the menu.
         float yOffset = GameManager.ButtonPosition.GetPosition(ButtonPositions.Type.MenuMain).y;
@@ -359,6 +361,7 @@ public class TutorialManager
             if (m_CurrentType == Type.FinishedLevels)
             {
                 m_PopUpText.text = m_CongratulationsText[m_TutorialIterator];
+                m_PopUpText.Commit();
             }
         }
 

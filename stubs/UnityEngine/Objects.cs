@@ -219,8 +219,9 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Finds the object at a path (leading and trailing '/' ignored) or of a bare name
-        /// anywhere; where none exists, a blank one is made, parents included.</summary>
+        /// <summary>Finds the active object at a path (leading and trailing '/' ignored) or of a bare
+        /// name anywhere; an inactive one is skipped, as in the engine; where none exists, a blank
+        /// one is made, parents included.</summary>
         public static GameObject Find(string path)
         {
             return Find(path, true);
@@ -232,14 +233,19 @@ namespace UnityEngine
             string[] parts = path.Trim('/').Split('/');
             if (parts.Length == 1)
             {
+                GameObject hidden = null;
                 foreach (GameObject go in Host.SceneObjects())
                 {
                     if (go.name == parts[0])
                     {
-                        return go;
+                        if (go.activeInHierarchy)
+                        {
+                            return go;
+                        }
+                        hidden = go;
                     }
                 }
-                return make ? new GameObject(parts[0]) : null;
+                return make && hidden == null ? new GameObject(parts[0]) : null;
             }
             Transform current = null;
             foreach (string part in parts)
@@ -257,7 +263,7 @@ namespace UnityEngine
                 }
                 current = next;
             }
-            return current.gameObject;
+            return current.gameObject.activeInHierarchy ? current.gameObject : null;
         }
 
         public static GameObject FindWithTag(string tag)

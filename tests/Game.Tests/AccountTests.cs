@@ -22,7 +22,7 @@ public class AccountTests
         TestGame.Restart();
 
         Assert.Equal("Cosmic(Clone)", MenuManager.Instance.MainBall.name);
-        Assert.True(GameObject.Find(SOUND + "SfxOff").activeSelf);
+        Assert.True(TestGame.Object(SOUND + "SfxOff").activeSelf);
         Assert.Equal(0, AudioManager.Instance.SfxVolume);
     }
 
@@ -40,6 +40,6 @@ public class AccountTests
         Assert.Equal(2, Account.Instance.GetLivesAtStage(0));
         Assert.Equal(4, Account.Instance.GetLivesAtStage(1));
         Assert.Equal(0, Account.Instance.GetLivesAtStage(2));
-        Assert.False(GameObject.Find("/CONSTANTS/MENU/REVIEW_BUTTON").activeSelf);
+        Assert.False(TestGame.Object("/CONSTANTS/MENU/REVIEW_BUTTON").activeSelf);
     }
 }

@@ -34,7 +34,7 @@ public class BallTests
 
         Host.Drag("Slider", 0.0f, -6.0f);
         Host.Wait(2.0f);
-        Assert.Equal(-17.0f, GameObject.Find("/CONSTANTS/BALL_MENU/Selves/Balls").transform.localPosition.x);
+        Assert.Equal(-17.0f, TestGame.Object("/CONSTANTS/BALL_MENU/Selves/Balls").transform.localPosition.x);
 
         Host.Tap("BeachBall", "Ball");
         Assert.Equal("BeachBall", TigerManager.Instance.BallName);
@@ -83,7 +83,7 @@ public class BallTests
         Host.Tap("BACKBUTTON");
         Host.Wait(0.5f);
         Assert.Equal(MenuManager.OpenMenu.Balls, MenuManager.Instance.CurrentMenu);
-        Assert.False(GameObject.Find(FACTORY).activeSelf);
+        Assert.False(TestGame.Object(FACTORY).activeSelf);
         TestGame.Restart();
         Assert.Equal(0, Account.Instance.Money);
     }
@@ -107,7 +107,7 @@ public class BallTests
     public void BonusCoinsProPaysAProPlayerWithoutAnAd()
     {
         StartInTheFactory(0, true);
-        Assert.False(GameObject.Find(BONUS + "BonusCoins").activeSelf);
+        Assert.False(TestGame.Object(BONUS + "BonusCoins").activeSelf);
 
         Host.Tap(BONUS + "BonusCoinsPro");
         Assert.InRange(Account.Instance.Money, 100, 299);

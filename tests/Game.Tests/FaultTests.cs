@@ -18,7 +18,7 @@ public class FaultTests
     public void PortraitPausesTheMenuAndLandscapeBringsItBack()
     {
         TestGame.Start();
-        GameObject menu = GameObject.Find("/CONSTANTS/MENU");
+        GameObject menu = TestGame.Object("/CONSTANTS/MENU");
 
         Host.Screen(1080, 1920);
         Host.Frame();

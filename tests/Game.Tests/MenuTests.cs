@@ -53,7 +53,7 @@ public class MenuTests
         Assert.Equal(1, MenuManager.Instance.SelectedCheckpoint);
         Assert.Equal("25", TestGame.Text("/CONSTANTS/MENU/MAIN_SIGN/SIGN"));
 
-        GameObject unlock = GameObject.Find("/CONSTANTS/MENU/MAIN/UNLOCK");
+        GameObject unlock = TestGame.Object("/CONSTANTS/MENU/MAIN/UNLOCK");
         Host.Tap("PLAY");
         Assert.True(unlock.transform.localScale.x > 1.0f);
         Host.Wait(1.0f);
@@ -62,7 +62,7 @@ public class MenuTests
 
         Host.Tap("UNLOCK");
         Host.Wait(1.0f);
-        Assert.Equal(Vector3.one, GameObject.Find("/CONSTANTS/MENU/MAIN/ProBanner").transform.localScale);
+        Assert.Equal(Vector3.one, TestGame.Object("/CONSTANTS/MENU/MAIN/ProBanner").transform.localScale);
         Assert.Equal(Vector3.zero, unlock.transform.localScale);
         Assert.True(StoreInfo.Items.ContainsKey(StoreItems.PRO_UPGRADE.ItemId));
     }
@@ -101,7 +101,7 @@ public class MenuTests
 
         TapAndWait("ChangeMode");
         Assert.Equal("Best : 12", TestGame.Text(HEADLINE));
-        Assert.False(GameObject.Find("/CONSTANTS/MENU/MAIN/FREE_STARS").activeSelf);
+        Assert.False(TestGame.Object("/CONSTANTS/MENU/MAIN/FREE_STARS").activeSelf);
         Assert.Equal(TigerManager.GameMode.HighScore, TigerManager.Instance.CurrentMode);
     }
 

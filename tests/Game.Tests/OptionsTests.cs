@@ -16,7 +16,7 @@ public class OptionsTests
     public void SoundEffectsOffMutesTheClicks()
     {
         TestGame.Start();
-        AudioSource click = GameObject.Find("/CONSTANTS/SOUNDS/ClickSound").GetComponent<AudioSource>();
+        AudioSource click = TestGame.Object("/CONSTANTS/SOUNDS/ClickSound").GetComponent<AudioSource>();
         OpenOptions();
         Assert.True(click.volume > 0.0f);
 
@@ -34,8 +34,8 @@ public class OptionsTests
         Host.Tap("StatsButton");
         Host.Wait(0.5f);
         Assert.Equal(MenuManager.OpenMenu.Stats, MenuManager.Instance.CurrentMenu);
-        Assert.True(GameObject.Find(STATS).activeSelf);
-        Assert.False(GameObject.Find("/CONSTANTS/MENU").activeSelf);
+        Assert.True(TestGame.Object(STATS).activeSelf);
+        Assert.False(TestGame.Object("/CONSTANTS/MENU").activeSelf);
 
         Host.Tap(STATS + "/Clock");
         Assert.StartsWith("TIME PLAYED\n0h 00m 0", TestGame.Text(STATS + "/Clock/Time"));
@@ -43,11 +43,11 @@ public class OptionsTests
         Assert.Equal(string.Empty, TestGame.Text(STATS + "/Clock/Time"));
 
         Host.Tap(STATS + "/InfoButton");
-        Assert.True(GameObject.Find(CREDITS).activeSelf);
-        Assert.False(GameObject.Find(STATS).activeSelf);
+        Assert.True(TestGame.Object(CREDITS).activeSelf);
+        Assert.False(TestGame.Object(STATS).activeSelf);
         Host.Tap(CREDITS + "/SFX");
         Assert.Equal(MenuManager.OpenMenu.Sfx, MenuManager.Instance.CurrentMenu);
-        Assert.True(GameObject.Find("/CONSTANTS/SUBMENU/SFX_CREDITS").activeSelf);
+        Assert.True(TestGame.Object("/CONSTANTS/SUBMENU/SFX_CREDITS").activeSelf);
 
         Host.Tap("BACKBUTTON");
         Assert.Equal(MenuManager.OpenMenu.Credits, MenuManager.Instance.CurrentMenu);
@@ -56,8 +56,8 @@ public class OptionsTests
         Host.Tap("BACKBUTTON");
         Host.Wait(0.5f);
         Assert.Equal(MenuManager.OpenMenu.Main, MenuManager.Instance.CurrentMenu);
-        Assert.True(GameObject.Find("/CONSTANTS/MENU").activeSelf);
-        Assert.False(GameObject.Find(STATS).activeSelf);
+        Assert.True(TestGame.Object("/CONSTANTS/MENU").activeSelf);
+        Assert.False(TestGame.Object(STATS).activeSelf);
         Assert.Equal(1, Account.Instance.HasSeenStats());
     }
 }

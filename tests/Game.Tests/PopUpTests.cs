@@ -14,7 +14,7 @@ public class PopUpTests
         TestGame.Start();
         PlayerPrefs.SetInt("HIGHSCORE", 30);
         TestGame.Restart();
-        Assert.True(GameObject.Find("/CONSTANTS/MENU/REVIEW_BUTTON").activeSelf);
+        Assert.True(TestGame.Object("/CONSTANTS/MENU/REVIEW_BUTTON").activeSelf);
 
         Popups().SetupRatePopUp("Rate", "Like the game?");
         MNPopup.Answer(MNDialogResult.RATED);
@@ -24,7 +24,7 @@ public class PopUpTests
         Assert.Equal(1, Account.Instance.GetLivesAtStage(1));
         Assert.Equal(0, Account.Instance.GetLivesAtStage(2));
         Assert.Equal(1, Account.Instance.HasReviewed());
-        Assert.False(GameObject.Find("/CONSTANTS/MENU/REVIEW_BUTTON").activeSelf);
+        Assert.False(TestGame.Object("/CONSTANTS/MENU/REVIEW_BUTTON").activeSelf);
     }
 
     [Fact]
@@ -61,7 +61,7 @@ public class PopUpTests
             Host.Wait(0.5f);
         }
         TestGame.Play();
-        GameObject popup = GameObject.Find("PopUp(Clone)");
+        GameObject popup = TestGame.Object("PopUp(Clone)");
         while (HUDManager.Instance.CurrentScore < 99)
         {
             TestGame.Throw("Goal", 4.0f);

@@ -23,7 +23,7 @@ public class RankTests
         Host.Tap("LeaderboardIcon");
         Host.Wait(0.5f);
         Assert.Equal(MenuManager.OpenMenu.Rank, MenuManager.Instance.CurrentMenu);
-        Assert.True(GameObject.Find("/CONSTANTS/SUBMENU/TOP100").activeSelf);
+        Assert.True(TestGame.Object("/CONSTANTS/SUBMENU/TOP100").activeSelf);
 
         Host.Tap(PLAY_ICON);
         Host.Wait(0.5f);
@@ -40,7 +40,7 @@ public class RankTests
         Host.Wait(0.5f);
         Assert.False(GooglePlayManager.Instance.LoggedIn);
         Assert.Equal("GOOGLE\nPLAY", TestGame.Text(PLAY_ICON + "/PlayText"));
-        Assert.False(GameObject.Find(PLAY_ICON + "/GoogleLb").activeSelf);
+        Assert.False(TestGame.Object(PLAY_ICON + "/GoogleLb").activeSelf);
         Assert.Equal(0, Account.Instance.HasLoggedIn());
 
         Host.Tap("BACKBUTTON");

@@ -5,7 +5,7 @@ public class ScreenAndMusicTests
 {
     static AudioSource Music()
     {
-        return GameObject.Find("/CONSTANTS/MUSIC").GetComponent<AudioSource>();
+        return TestGame.Object("/CONSTANTS/MUSIC").GetComponent<AudioSource>();
     }
 
     static void OpenOptions()
@@ -18,14 +18,14 @@ public class ScreenAndMusicTests
     public void WiderScreenMovesTheMenuGroupsOutward()
     {
         TestGame.Start();
-        Vector3 options = GameObject.Find("/CONSTANTS/MENU/MAIN_OPTIONS").transform.position;
-        Vector3 modes = GameObject.Find("/CONSTANTS/MENU/MAIN_MODES").transform.position;
+        Vector3 options = TestGame.Object("/CONSTANTS/MENU/MAIN_OPTIONS").transform.position;
+        Vector3 modes = TestGame.Object("/CONSTANTS/MENU/MAIN_MODES").transform.position;
 
         Host.Screen(2160, 1080);
         Host.Wait(0.5f);
 
-        Assert.True(GameObject.Find("/CONSTANTS/MENU/MAIN_OPTIONS").transform.position.x > options.x);
-        Assert.True(GameObject.Find("/CONSTANTS/MENU/MAIN_MODES").transform.position.x < modes.x);
+        Assert.True(TestGame.Object("/CONSTANTS/MENU/MAIN_OPTIONS").transform.position.x > options.x);
+        Assert.True(TestGame.Object("/CONSTANTS/MENU/MAIN_MODES").transform.position.x < modes.x);
     }
 
     [Fact]
@@ -63,7 +63,7 @@ public class ScreenAndMusicTests
     {
         TestGame.Start();
         TestGame.Play();
-        AudioSource pop = GameObject.Find("/CONSTANTS/SOUNDS/GoalSound").GetComponent<AudioSource>();
+        AudioSource pop = TestGame.Object("/CONSTANTS/SOUNDS/GoalSound").GetComponent<AudioSource>();
         AudioSource ball = TigerManager.Instance.Ball.GetComponent<AudioSource>();
         Host.Tap("Ball");
         Host.Wait(0.3f);

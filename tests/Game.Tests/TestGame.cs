@@ -82,9 +82,17 @@ public static class TestGame
         Host.Wait(after);
     }
 
+    /// <summary>
+    /// The object at the path or of the bare name, shown or hidden (GameObject.Find skips hidden ones).
+    /// </summary>
+    public static GameObject Object(string path)
+    {
+        return Host.SceneObjects().Find(go => Host.PathOf(go) == "/" + path.Trim('/') || go.name == path);
+    }
+
     public static string Text(string path)
     {
-        return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
+        return Object(path).GetComponent<tk2dTextMesh>().text;
     }
 
     public static string Show()
