@@ -169,7 +169,7 @@ public class CameraManager
 			//Pause gameplay
 			if (GameManager.CurrentGameState == GameManager.GameState.MainGame)
 			{
-				TigerManager.Instance.Paused = true;
+				TigerManager.Instance.PauseGame();
 			}
 			// Portrait is handled as a global pause; the state returns to Menu on the next call
 			// with a landscape ratio.

@@ -93,9 +93,9 @@ public class GameManager : MonoBehaviour
 		case GameState.MainGame:
 			if (Input.GetKeyDown (KeyCode.Escape))
 			{
-                // Escape is ignored while a transition runs, so a pause never starts in the middle
-                // of one.
-                if (TransitionManager.Instance.CurrentState == TransitionManager.State.Idle)
+                // Escape is ignored while a transition runs or the checkpoint shows (the level not
+                // landed yet), so a pause never starts in the middle of one.
+                if (TransitionManager.Instance.CurrentState == TransitionManager.State.Idle && TransitionManager.Instance.LevelLanded)
                 {
                     AudioManager.Instance.PlayClick();
                     TigerManager.Instance.PauseGame();

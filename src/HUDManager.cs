@@ -194,7 +194,7 @@ public class HUDManager
     {
         // Like Escape, the buttons wait for the transitions to end.
         if (!Input.GetMouseButtonUp(0) || TigerManager.Instance.Paused || TigerManager.Instance.GameOver
-            || TransitionManager.Instance.CurrentState != TransitionManager.State.Idle)
+            || TransitionManager.Instance.CurrentState != TransitionManager.State.Idle || !TransitionManager.Instance.LevelLanded)
         {
             return;
         }

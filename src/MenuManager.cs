@@ -1862,7 +1862,7 @@ public class MenuManager
     { 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (TutorialManager.Instance.Showing)
+            if (TutorialManager.Instance.Showing && TutorialManager.Instance.CurrentType == TutorialManager.Type.Quit)
             {
                 Application.Quit();
             }

@@ -63,6 +63,8 @@ public class TutorialManager
     /// </summary>
     public bool Showing = false;
 
+    public Type CurrentType { get { return m_CurrentType; } }
+
 
     //-------------------------------------
     //  Singleton Instance getter

@@ -29,5 +29,15 @@ public class FaultTests
         Host.Frame();
         Assert.Equal(GameManager.GameState.Menu, GameManager.CurrentGameState);
         Assert.True(menu.activeSelf);
+
+        // In a run, the ball in flight waits in the air.
+        TestGame.Play();
+        Host.Tap("Ball");
+        Host.Wait(0.3f);
+        Host.Screen(1080, 1920);
+        Host.Frame();
+        Vector3 ball = TigerManager.Instance.Ball.transform.position;
+        Host.Wait(1.0f);
+        Assert.Equal(ball, TigerManager.Instance.Ball.transform.position);
     }
 }

@@ -117,4 +117,23 @@ public class MenuTests
         Host.Tap("PopUp(Clone)");
         Assert.True(Host.QuitRequested);
     }
+
+    [Fact]
+    public void EscapeInThePauseMenuAsksToQuitWithTheWorldPopupStillUp()
+    {
+        TestGame.Start();
+        TestGame.Play();
+        for (int i = 0; i < 5; i++)
+        {
+            TestGame.Throw("Goal", 4.0f);
+        }
+        Assert.True(TutorialManager.Instance.Showing);
+        Host.Key(KeyCode.Escape);
+        Host.Wait(1.0f);
+        Host.Key(KeyCode.Escape);
+        Host.Wait(1.0f);
+
+        Assert.False(Host.QuitRequested);
+        Assert.Contains("Quit?\\n\\nReally...?", TestGame.Show());
+    }
 }

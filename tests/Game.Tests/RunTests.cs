@@ -75,6 +75,24 @@ public class RunTests
     }
 
     [Fact]
+    public void EscapeDuringTheCheckpointIsIgnoredAndTheRunGoesOn()
+    {
+        TestGame.Start();
+        TestGame.Play();
+        while (TigerManager.Instance.CurrentStage == 0)
+        {
+            TestGame.Throw("Goal", 3.0f);
+        }
+        Assert.False(TransitionManager.Instance.LevelLanded);
+        Host.Key(KeyCode.Escape);
+        Host.Wait(5.0f);
+
+        Assert.Equal(GameManager.GameState.MainGame, GameManager.CurrentGameState);
+        Assert.True(TransitionManager.Instance.LevelLanded);
+        Assert.Equal(HUDManager.Instance.CurrentScore.ToString(), TestGame.Text("/CONSTANTS/HUD/SCORESIGN/SCORE"));
+    }
+
+    [Fact]
     public void TheCameraFollowsAHighThrowUpAndBackDown()
     {
         TestGame.Start();
