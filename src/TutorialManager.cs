@@ -93,7 +93,7 @@ public class TutorialManager
         // writes to it.
         m_PopUpText = m_PopUp.GetComponentInChildren<tk2dTextMesh>();
 
-        // Starts hidden; ShowPopuP activates it on the first frame of the slide-in.
+        // Starts hidden; ShowPopUp activates it on the first frame of the slide-in.
         m_PopUp.SetActive(false);
         
         //setup pop up vars;
@@ -128,12 +128,12 @@ public class TutorialManager
                 break;
             case State.ShowPopUp:
                 {
-                    ShowPopuP();
+                    ShowPopUp();
                 }
                 break;
             case State.HidePopUp:
                 {
-                    HidePopuP();
+                    HidePopUp();
                 }
                 break;
             case State.SwitchText:
@@ -151,7 +151,7 @@ public class TutorialManager
     //-------------------------------------
     public void SetupPopUp(Type type, string text, float speed)
     {
-        // Timer reset to 0 is what makes ShowPopuP place the popup at its start position on the
+        // Timer reset to 0 is what makes ShowPopUp place the popup at its start position on the
         // first frame.
         m_CurrentType = type;
         m_LerpTimer = 0;
@@ -259,7 +259,7 @@ public class TutorialManager
     //-------------------------------------
     //  Show tutorialpopup
     //-------------------------------------
-    private void ShowPopuP()
+    private void ShowPopUp()
     {
         // Timer 0 marks the first frame: activate and snap to the start position before lerping.
         if (m_LerpTimer == 0)
@@ -308,7 +308,7 @@ public class TutorialManager
     //-------------------------------------
     //  Hide tutorialpopup
     //-------------------------------------
-    private void HidePopuP()
+    private void HidePopUp()
     {
         
 
