@@ -133,7 +133,7 @@ public class GameManager : MonoBehaviour
 
 	}
 
-	void OnApplicatioPause ()
+	void OnApplicationPause ()
 	{
 
 	}
