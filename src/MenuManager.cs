@@ -304,8 +304,8 @@ public class MenuManager
         m_Extrajelly = m_ExtraShuffle.GetComponentsInChildren<Renderer>();
         m_ExtraText = m_ExtraShuffle.GetComponent<tk2dTextMesh>();
 
-        Shuffled = Account.Instance.GetShufflePref() == 1 ? true : false;
-        ExtraShuffled = Account.Instance.GetShufflePref() == 2 ? true : false;
+        Shuffled = Account.Instance.GetShufflePref() == 1;
+        ExtraShuffled = Account.Instance.GetShufflePref() == 2;
         if (ExtraShuffled) Shuffled = true;
         SetShuffleButtons();
         m_Headline.text = "Best : " + Account.Instance.Highscore;
@@ -334,13 +334,13 @@ public class MenuManager
         CheckLocks();
 
         //WAITING CURSORS
-        StageMapSeen = Account.Instance.HasSeenStageMap() == 1 ? true : false;
-        m_StageArrowSeen = Account.Instance.HasSeenStageArrow() == 1 ? true : false;
-        m_ModeSwitched = Account.Instance.HasSwitchedMode() == 1 ? true : false;
-        m_StatsSeen = Account.Instance.HasSeenStats() == 1 ? true : false;
-        m_ShuffleSeen = Account.Instance.HasSeenShuffle() == 1 ? true : false;
-        m_ExtraSeen = Account.Instance.HasSeenExtra() == 1 ? true : false;
-        m_BallsSeen = Account.Instance.HasSeenBalls() == 1 ? true : false;
+        StageMapSeen = Account.Instance.HasSeenStageMap() == 1;
+        m_StageArrowSeen = Account.Instance.HasSeenStageArrow() == 1;
+        m_ModeSwitched = Account.Instance.HasSwitchedMode() == 1;
+        m_StatsSeen = Account.Instance.HasSeenStats() == 1;
+        m_ShuffleSeen = Account.Instance.HasSeenShuffle() == 1;
+        m_ExtraSeen = Account.Instance.HasSeenExtra() == 1;
+        m_BallsSeen = Account.Instance.HasSeenBalls() == 1;
 
         if (Shuffled && !m_ShuffleSeen)
         {
@@ -361,42 +361,42 @@ public class MenuManager
 
         if (!StageMapSeen && Account.Instance.Highscore >= 10)
         {
-            GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/MapCursor")) as GameObject;
+            Object.Instantiate(Resources.Load("Prefabs/MapCursor"));
         }
 
         if (!m_ShuffleSeen && Account.Instance.Highscore >= 10)
         {
-            GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/ShuffleCursor")) as GameObject;
+            Object.Instantiate(Resources.Load("Prefabs/ShuffleCursor"));
         }
 
         if (!m_ExtraSeen && Account.Instance.Highscore >= 25)
         {
-            GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/ExtraShuffleCursor")) as GameObject;
+            Object.Instantiate(Resources.Load("Prefabs/ExtraShuffleCursor"));
         }
 
         if (!m_StatsSeen && Account.Instance.Highscore >= 50)
         {
-            GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/OptionsCursor")) as GameObject;
+            Object.Instantiate(Resources.Load("Prefabs/OptionsCursor"));
         }
 
         if (!m_StageArrowSeen && Account.Instance.Highscore >= 25)
         {
-            GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/ArrowCursor")) as GameObject;
+            Object.Instantiate(Resources.Load("Prefabs/ArrowCursor"));
         }
 
         if (!m_ModeSwitched && Account.Instance.Highscore >= 5)
         {
-            GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/ModeCursor")) as GameObject;
+            Object.Instantiate(Resources.Load("Prefabs/ModeCursor"));
         }
 
         if ((Account.Instance.TotalMoney() >= 500 || Account.Instance.Highscore > 15) && !m_BallsSeen)
         {
-            GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/BallCursor")) as GameObject;
+            Object.Instantiate(Resources.Load("Prefabs/BallCursor"));
         }
 
         if (m_ReviewVisible)
         {
-            GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/RateCursor")) as GameObject;
+            Object.Instantiate(Resources.Load("Prefabs/RateCursor"));
         }
 
         GameManager.MenuDone = true;
@@ -561,8 +561,8 @@ public class MenuManager
             return;
         }
 
-        m_Shuffle.SetActive((Account.Instance.Highscore >= StageManager.Instance.Stage[SelectedCheckpoint].StartScore + 10));
-        m_ExtraShuffle.SetActive((Account.Instance.Highscore >= StageManager.Instance.Stage[SelectedCheckpoint].FinishScore));
+        m_Shuffle.SetActive(Account.Instance.Highscore >= StageManager.Instance.Stage[SelectedCheckpoint].StartScore + 10);
+        m_ExtraShuffle.SetActive(Account.Instance.Highscore >= StageManager.Instance.Stage[SelectedCheckpoint].FinishScore);
     }
 
     private void MoveShuffleLeft()
@@ -803,7 +803,7 @@ public class MenuManager
             }
 
             m_TextLength = m_ModeText.Length;
-            m_Headline.text = string.Empty; ;
+            m_Headline.text = string.Empty;
             m_Count = 0;
             m_PrevCount = -1;
         }
@@ -943,22 +943,22 @@ public class MenuManager
 
             if (Account.Instance.Highscore >= 10 && !StageMapSeen)
             {
-                GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/MapCursor")) as GameObject;
+                Object.Instantiate(Resources.Load("Prefabs/MapCursor"));
             }
 
             if (Account.Instance.Highscore >= 25 && !m_StageArrowSeen)
             {
-                GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/ArrowCursor")) as GameObject;
+                Object.Instantiate(Resources.Load("Prefabs/ArrowCursor"));
             }
 
             if (Account.Instance.Highscore >= 10 && !m_ShuffleSeen)
             {
-                GameObject cursor = Object.Instantiate(Resources.Load("Prefabs/ShuffleCursor")) as GameObject;
+                Object.Instantiate(Resources.Load("Prefabs/ShuffleCursor"));
             }
 
             if (Account.Instance.Highscore >= 25 && !m_ExtraSeen)
             {
-                GameObject cursor = Object.Instantiate (Resources.Load("Prefabs/ExtraShuffleCursor")) as GameObject;
+                Object.Instantiate (Resources.Load("Prefabs/ExtraShuffleCursor"));
             }
         }
     }
@@ -1022,7 +1022,7 @@ public class MenuManager
 
             if (!m_BallsSeen && Account.Instance.TotalMoney() >= 500)
             {
-                GameObject instructions = Object.Instantiate (Resources.Load("Prefabs/BallCursor")) as GameObject;
+                Object.Instantiate (Resources.Load("Prefabs/BallCursor"));
             }
 
             switch (TigerManager.Instance.CurrentMode)
@@ -1393,17 +1393,17 @@ public class MenuManager
         if (m_LerpTimer == 1.0f)
         {
             string bestCoins = Account.Instance.GetBestCoins().ToString();
-            int coinsString = bestCoins.Length - 3;
-            for (; coinsString > 0; coinsString -= 3)
+            int commaIndex = bestCoins.Length - 3;
+            for (; commaIndex > 0; commaIndex -= 3)
             {
-                bestCoins = bestCoins.Insert(coinsString, ",");
+                bestCoins = bestCoins.Insert(commaIndex, ",");
             }
 
             string totalShots = Account.Instance.GetShots().ToString();
-            coinsString = totalShots.Length - 3;
-            for (; coinsString > 0; coinsString -= 3)
+            commaIndex = totalShots.Length - 3;
+            for (; commaIndex > 0; commaIndex -= 3)
             {
-                totalShots = totalShots.Insert(coinsString, ",");
+                totalShots = totalShots.Insert(commaIndex, ",");
             }
 
             m_StatsText.text = "BEST SCORE : " +
@@ -2032,7 +2032,7 @@ public class MenuManager
 
                     case "REVIEW_BUTTON":
                         AudioManager.Instance.PlayClick();
-                        Instance.SendToRatePage();
+                        SendToRatePage();
                         break;
                     
                     case "SHOP":
