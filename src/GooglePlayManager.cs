@@ -156,12 +156,12 @@ public class GooglePlayManager
 		}
 
 		// Five levels per world, numbered from 1: world 1, level 4 gives 1*5 + 4 + 1 = 10.
-		int world_index = (int)TigerManager.Instance.CurrentWorld*5 + TigerManager.Instance.CurrentLevel + 1;
-        int test_score = Account.Instance.GetLevelScore(TigerManager.Instance.CurrentWorld, TigerManager.Instance.CurrentLevel);
+		int levelNumber = TigerManager.Instance.CurrentWorld*5 + TigerManager.Instance.CurrentLevel + 1;
+        int levelScore = Account.Instance.GetLevelScore(TigerManager.Instance.CurrentWorld, TigerManager.Instance.CurrentLevel);
         string board_key = string.Empty;
 		
 		//Set the leadeboard to show for the current level
-		switch (world_index)
+		switch (levelNumber)
 		{
 			case 5:
 			board_key = "LEADERBOARD_LEVEL_05_ID";
@@ -246,7 +246,7 @@ public class GooglePlayManager
 		
 
 
-	 Social.ReportScore (test_score,
+	 Social.ReportScore (levelScore,
                        board_key,               
 		               (bool success) => {	
 		  });
