@@ -265,7 +265,7 @@ public class TransitionManager
 
     #endregion
 
-    #region Coroutines
+    #region Transition States
 
     private void OpenFloor()
     {
@@ -289,12 +289,12 @@ public class TransitionManager
 
             // The combo raises both the floor sound pitch here and the close sound in CloseFloor.
             // For example, a combo of 5 adds 0.5 to the pitch.
-            m_Speed = TigerManager.Instance.Combo * 0.1f;
+            m_ComboPitch = TigerManager.Instance.Combo * 0.1f;
 
             if (TigerManager.Instance.CurrentMode == TigerManager.GameMode.InGameChallenge)
-                m_Speed = 0.0f;
+                m_ComboPitch = 0.0f;
 
-            AudioManager.Instance.Play(AudioManager.GameAudio.OpenFloor, 1.0f + (RubberScript.GoalPitch * 0.1f + m_Speed));
+            AudioManager.Instance.Play(AudioManager.GameAudio.OpenFloor, 1.0f + (RubberScript.GoalPitch * 0.1f + m_ComboPitch));
 
             TigerManager.Instance.ActivateShadow(false);
             LevelLanded = false;
@@ -366,7 +366,7 @@ public class TransitionManager
     {
         if (m_Timer == 0.0f)
         {
-            AudioManager.Instance.Play(AudioManager.GameAudio.OpenFloor, 1.0f + (RubberScript.GoalPitch * 0.1f + m_Speed));
+            AudioManager.Instance.Play(AudioManager.GameAudio.OpenFloor, 1.0f + (RubberScript.GoalPitch * 0.1f + m_ComboPitch));
         }
 
         if (m_Timer < 1.0f)
@@ -797,7 +797,7 @@ public class TransitionManager
         }
     }
 
-    #endregion Coroutines
+    #endregion Transition States
 
     #region Game Actions
     public void Pause()
@@ -811,7 +811,7 @@ public class TransitionManager
 
             for (int i = 0; i < m_Bodies.Count; ++i)
             {
-                m_SavedObjectVelocities[i] = m_Bodies[i].gameObject.GetComponent<Rigidbody>().velocity;
+                m_SavedObjectVelocities[i] = m_Bodies[i].velocity;
                 m_Bodies[i].Sleep();
                 m_Bodies[i].isKinematic = true;
             }
@@ -830,7 +830,7 @@ public class TransitionManager
                     m_Bodies[i].WakeUp();
                     // The saved velocity is applied as a VelocityChange. A body woken from rest
                     // ends up moving as it did before Pause, without needing the body's mass.
-                    m_Bodies[i].gameObject.GetComponent<Rigidbody>().AddForce(m_SavedObjectVelocities[i], ForceMode.VelocityChange);
+                    m_Bodies[i].AddForce(m_SavedObjectVelocities[i], ForceMode.VelocityChange);
                 }
             }
         }
@@ -1014,7 +1014,7 @@ public class TransitionManager
 
     public State CurrentState = State.Idle;
     private float m_Timer;
-    private float m_Speed;
+    private float m_ComboPitch;
 
     private float m_MaterialsTimer;
     private float m_CheckpointTimer;
