@@ -30,11 +30,7 @@ public class AudioManager
         CoinsStop,			//17
         Checkpoint,			//18
         EnterBasket,		//19
-						
-        /// <summary>
-        /// Click has no index comment but is 20, as the numbering resumes at 21.
-        /// </summary>
-        Click,
+        Click,				//20
         AddLife,			//21
         Purchase,			//22
 
@@ -175,8 +171,6 @@ public class AudioManager
 
         m_Sounds[(int)GameAudio.BallDrums].Sound = GameObject.Find("/CONSTANTS/SOUNDS/BallDrums").GetComponent<AudioSource>();
         m_Sounds[(int)GameAudio.BallDrums].Volume = m_Sounds[(int)GameAudio.BallDrums].Sound.volume;
-
-        m_Amplifier = 1.0f;
 
         // Every stored base volume is scaled once by 0.9 after loading, so a source at 1.0 plays
         // at 0.9 times SfxVolume. Slots never assigned keep volume 0.
