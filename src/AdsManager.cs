@@ -210,7 +210,7 @@ public class AdsManager
 
                 if (m_Showing)
                 {
-                    if ((GetCurrentTime() < m_TargetTime))
+                    if (GetCurrentTime() < m_TargetTime)
                     {
                         int difference = m_TargetTime - GetCurrentTime();
 
@@ -219,7 +219,7 @@ public class AdsManager
                         string minutes = Mathf.Floor(difference / 60).ToString("00");
                         string seconds = Mathf.Floor(difference % 60).ToString("00");
 
-                        m_GiftTimer.text = "" + minutes + " : " + seconds;
+                        m_GiftTimer.text = minutes + " : " + seconds;
                     }
                 }
             }
