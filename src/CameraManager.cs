@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 
 /// <summary>
@@ -163,7 +162,7 @@ public class CameraManager
 		m_CurrentWidth = Camera.main.pixelWidth;
 		m_CurrentHeight = Camera.main.pixelHeight;
 		
-		AspectRatio = ((float)m_CurrentWidth/(float)m_CurrentHeight);
+		AspectRatio = (float)m_CurrentWidth/m_CurrentHeight;
 		if (AspectRatio < 1f)
 		{
 			//Pause gameplay

@@ -14,9 +14,8 @@ public class UnityAdsInitializer : MonoBehaviour
     
     void Start()
     {
-        string gameId = null;
         // An iPhone takes the iOS id, every other platform the Android id.
-        gameId = Application.platform == RuntimePlatform.IPhonePlayer ? iosGameId : androidGameId;
+        string gameId = Application.platform == RuntimePlatform.IPhonePlayer ? iosGameId : androidGameId;
 
         // Initialize Unity Ads service with game ID and testMode boolean
         // which will decide whether test ads or production ads will be played
