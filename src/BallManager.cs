@@ -66,14 +66,14 @@ public class BallManager
 
     GameObject m_ButtonCylinder;
 
-    int m_Rand;
+    int m_DrawnBall;
     int m_BallIndex;
     int m_PreviousBallIndex;
 
     GameObject m_BallFactory;
     GameObject m_ButtonHud;
 
-    GameObject m_Selves;
+    GameObject m_Shelves;
     GameObject m_MainButton;
 
     List<int> m_UnlockedBalls;
@@ -161,7 +161,7 @@ public class BallManager
         m_BallName = GameObject.Find("CONSTANTS/BALL_MENU/BallFactory/Name").GetComponent<tk2dTextMesh>();
         m_BallNew = GameObject.Find("CONSTANTS/BALL_MENU/BallFactory/New").GetComponent<tk2dTextMesh>();
 
-        m_Selves = GameObject.Find("CONSTANTS/BALL_MENU/Selves/");
+        m_Shelves = GameObject.Find("CONSTANTS/BALL_MENU/Selves/");
         m_Balls = GameObject.Find("CONSTANTS/BALL_MENU/Selves/Balls");
 
         m_BallParticles = GameObject.Find("CONSTANTS/BALL_MENU/BallFactory/BallParticles").GetComponent<ParticleSystem>();
@@ -298,9 +298,9 @@ public class BallManager
         // are dropped by RemoveEmptyEntries on load.
         PlayerPrefs.SetString(BALLS_DISCOVERED, discoveredballs + name + ",");
 
-        // Adds m_Rand rather than parsing name, so this only holds when name is the text form of
-        // m_Rand, as in BringBox.
-        m_UnlockedBalls.Add(m_Rand);
+        // Adds m_DrawnBall rather than parsing name, so this only holds when name is the text form
+        // of m_DrawnBall, as in BringBox.
+        m_UnlockedBalls.Add(m_DrawnBall);
 
         Account.Instance.UncoverBall();
     }
@@ -351,7 +351,7 @@ public class BallManager
 
         m_ButtonHud.SetActive(yes);
 
-        m_Selves.SetActive(!yes);
+        m_Shelves.SetActive(!yes);
 
         m_BallFactory.SetActive(yes);
 
@@ -624,7 +624,7 @@ public class BallManager
 
             randBox = UnityEngine.Random.Range(0, m_EpicBalls.Count);
 
-            m_Rand = m_EpicBalls[randBox];
+            m_DrawnBall = m_EpicBalls[randBox];
             m_CurrentBox = m_FactoryBoxes[2];
             m_CurrentClass = BallManager.Class.Epic;
         }
@@ -634,7 +634,7 @@ public class BallManager
 
             randBox = UnityEngine.Random.Range(0, m_RareBalls.Count);
 
-            m_Rand = m_RareBalls[randBox];
+            m_DrawnBall = m_RareBalls[randBox];
             m_CurrentBox = m_FactoryBoxes[1];
             m_CurrentClass = BallManager.Class.Rare;
         }
@@ -644,7 +644,7 @@ public class BallManager
 
             randBox = UnityEngine.Random.Range(0, m_NormalBalls.Count);
 
-            m_Rand = m_NormalBalls[randBox];
+            m_DrawnBall = m_NormalBalls[randBox];
             m_CurrentBox = m_FactoryBoxes[0];
             m_CurrentClass = BallManager.Class.Normal;
         }
@@ -653,7 +653,7 @@ public class BallManager
         // Redraws whenever the pick repeats the last draw, so the same ball never comes out twice
         // in a row. With a single ball in the drawn class this recursion only ends when the class
         // roll changes.
-        if (m_Rand == m_PreviousBallIndex)
+        if (m_DrawnBall == m_PreviousBallIndex)
         {
             DrawBall();
             return;
@@ -666,7 +666,7 @@ public class BallManager
         {
             for (int i = 0; i < m_UnlockedBalls.Count; i++)
             {
-                if (m_UnlockedBalls[i] == m_Rand)
+                if (m_UnlockedBalls[i] == m_DrawnBall)
                 {
                     DrawBall();
                     return;
@@ -675,20 +675,20 @@ public class BallManager
         }
 
         // Only an accepted draw is remembered, so rejected picks never count as the previous ball.
-        m_PreviousBallIndex = m_Rand;
+        m_PreviousBallIndex = m_DrawnBall;
 
         // Coins are already taken by the caller at this point; the box animation in BringBox runs
         // from the next Update.
         BringingBox = true;
     }
 
-    void SwitchBall(int rand)
+    void SwitchBall(int ball)
     {
-        m_Boxes[rand].SetActive(false);
+        m_Boxes[ball].SetActive(false);
 
         TigerManager.Instance.SwitchedBall = true;
 
-        TigerManager.Instance.BallName = m_DisplayBalls[rand].name;
+        TigerManager.Instance.BallName = m_DisplayBalls[ball].name;
         MenuManager.Instance.SwitchMenuBall(TigerManager.Instance.BallName);
 
         MenuManager.Instance.MainBall.transform.position = new Vector3(-21, 0.75f, -4.5f);
@@ -801,7 +801,7 @@ public class BallManager
 
         if (m_BoxTimer == 2f)
         {
-            m_BallName.text = m_BallNames[m_Rand];
+            m_BallName.text = m_BallNames[m_DrawnBall];
 
             switch (m_CurrentClass)
             {
@@ -832,7 +832,7 @@ public class BallManager
 
             m_BallParticles.Play();
 
-            SwitchBall(m_Rand);
+            SwitchBall(m_DrawnBall);
 
             // Set before the early return below so the reveal runs only once even when the ball is
             // already owned.
@@ -843,7 +843,7 @@ public class BallManager
             // because the timer is already past 2.
             for (int i = 0; i < m_UnlockedBalls.Count; i++)
             {
-                if (m_UnlockedBalls[i] == m_Rand)
+                if (m_UnlockedBalls[i] == m_DrawnBall)
                 {
                     m_BallNew.text = string.Empty;
                     return;
@@ -853,7 +853,7 @@ public class BallManager
             m_BallNew.text = "New!";
             // The index is saved as text and read back with int.Parse in Init, so the stored
             // string stays a comma list of indices.
-            DiscoverBall(string.Empty + m_Rand);
+            DiscoverBall(string.Empty + m_DrawnBall);
         }
 
         if (m_BoxTimer > 2)

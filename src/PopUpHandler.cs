@@ -72,7 +72,7 @@ public class PopUpHandler : MNFeaturePreview {
                     // permanent life below.
                     ShopManager.Instance.BoughtLives += 1;
 
-                    int iLevelStageIterator = 0;
+                    int highestStage = 0;
                     // Picks the highest stage whose start score the highscore reaches; stays 0 if
                     // none do.
                     for (int i = 0; i < StageManager.Instance.Stage.Length; i++)
@@ -80,7 +80,7 @@ public class PopUpHandler : MNFeaturePreview {
                         if (Account.Instance.Highscore >= StageManager.Instance.Stage[i].StartScore)
                         {
                             //set stage to highest stage you can play
-                            iLevelStageIterator = i;
+                            highestStage = i;
                         }
                     }
 
@@ -88,7 +88,7 @@ public class PopUpHandler : MNFeaturePreview {
                     PlayerPrefs.SetInt("PERMANENT_LIVES", Account.Instance.PermanentLives() + 1);
 
                     //for every reached stage inlude the permanent life
-                    for (int i = 0; i <= iLevelStageIterator; i++)
+                    for (int i = 0; i <= highestStage; i++)
                     {
                         // Adds the permanent life to every stage up to the reached one so it
                         // applies in each.
